@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace LitJson.Extensions
+{
+	public static class Extensions
+	{
+		/// <summary>
+		/// Writes a name and value pair in one call; the writer must be inside an object.
+		/// </summary>
+		public static void WriteProperty(this JsonWriter w, string name, long value)
+		{
+			w.WritePropertyName(name);
+			w.Write(value);
+		}
+
+		public static void WriteProperty(this JsonWriter w, string name, string value)
+		{
+			w.WritePropertyName(name);
+			w.Write(value);
+		}
+
+		public static void WriteProperty(this JsonWriter w, string name, bool value)
+		{
+			w.WritePropertyName(name);
+			w.Write(value);
+		}
+
+		public static void WriteProperty(this JsonWriter w, string name, double value)
+		{
+			w.WritePropertyName(name);
+			w.Write(value);
+		}
+	}
+}

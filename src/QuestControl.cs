@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QuestControl : MonoBehaviour {
+    public Text tTabDailyQuest;
+    public Text tTabAchievement;
+
+    /// <summary>
+    /// Runs on every enable, so a language change shows the next time the panel opens.
+    /// </summary>
+    void InitText() {
+        tTabDailyQuest.text = LanguageManager.GetText(LanguageKey.title_daily_quests);
+        tTabAchievement.text = LanguageManager.GetText(LanguageKey.title_achievement);
+    }
+
+    void OnEnable() {
+        InitText();
+    }
+}

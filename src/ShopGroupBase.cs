@@ -1,0 +1,6 @@
+using UnityEngine;
+using System.Collections.Generic;
+public abstract class ShopGroupBase : MonoBehaviour
+{
+    public List<IAPProductModule> listProduct;
+}

@@ -1,0 +1,302 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TimeCountExtension;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Lucky wheel with 14 slots; spins come from a timed free spin, coins, or a rewarded ad.
+/// </summary>
+public class SpinControl : MonoBehaviour
+{
+	public GameObject itemGroup;
+
+	public GameObject spinItemPrefap;
+
+	public Sprite sprSpinItem1;
+
+	public Sprite sprSpinItem2;
+
+	public List<DailyRewardControl.DailyRewardItemStruct> listItems;
+
+	private List<SpinItem> listSpinItems;
+
+	public Image iArrow;
+
+	public Button bFree;
+
+	public Button bVideo;
+
+	public Button bBuy;
+
+	public Button bSpin;
+
+	private bool canSpin;
+
+	public Animator bSpinAnimation;
+
+	public Text tSpinCount;
+
+	public Text tNextTurn;
+
+	public Text tNextTurnCount;
+
+	public Text tFree;
+
+	public Text tVideo;
+
+	private TimeCountExtension.TimeCountItem freeSpinTimeCount;
+
+	public static SpinControl instance;
+
+	public Sprite sprFree;
+
+	public Sprite sprFreeGray;
+
+	public Sprite sprVideo;
+
+	public Sprite sprVideoGray;
+
+	public Sprite sprBuy;
+
+	public Sprite sprBuyGray;
+
+	public Sprite sprSpin;
+
+	public Sprite sprSpinGray;
+
+	private bool inited;
+
+	private int lastCountNeed;
+
+	private void Awake()
+	{
+		SpinControl.instance = this;
+	}
+
+	/// <summary>
+	/// Free-spin timer hook; it may fire before save data or this panel is ready, hence both
+	/// guards.
+	/// </summary>
+	public void NewFreeSpin()
+	{
+		if (GameManager.dataSave != null)
+		{
+			GameManager.dataSave.haveFreeSpin = new SafeInt(1);
+		}
+		if (this.inited)
+		{
+			this.Init();
+		}
+		if (GameManager.gameState != GameState.Menu)
+		{
+			GameManager.SaveData();
+		}
+	}
+
+	private void InitText()
+	{
+		this.tFree.text = LanguageManager.GetText(LanguageKey.btn_free);
+		this.tVideo.text = LanguageManager.GetText(LanguageKey.title_video);
+	}
+
+	private void Start()
+	{
+		this.freeSpinTimeCount = TimeCountExtension.TimeCountExtension.GetTimeCountItem("FreeSpin");
+		this.listSpinItems = new List<SpinItem>();
+		Vector3 vector = this.itemGroup.transform.position;
+		Debug.Log("itemGroup pos " + vector);
+		// 14 slots at 25.715 degrees each cover about 360 degrees; listItems must hold at least 14
+		// entries.
+		for (int i = 0; i < 14; i++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.spinItemPrefap, new Vector3(0f, 0.9f, 0f), Quaternion.Euler(0f, 0f, 25.715f * (float)i));
+			gameObject.transform.SetParent(this.itemGroup.transform, false);
+			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			SpinItem component = gameObject.GetComponent<SpinItem>();
+			component.item = this.listItems[i];
+			this.listSpinItems.Add(component);
+			// Slot backgrounds alternate between two sprites by even and odd index.
+			if (i % 2 == 0)
+			{
+				component.img.sprite = this.sprSpinItem1;
+			}
+			else
+			{
+				component.img.sprite = this.sprSpinItem2;
+			}
+			component.Init();
+		}
+		this.Init();
+		this.inited = true;
+	}
+
+	private void OnEnable()
+	{
+		if (this.inited)
+		{
+			this.Init();
+			this.InitText();
+		}
+	}
+
+	private void Update()
+	{
+		if (GameManager.dataSave.haveFreeSpin.GetValue() == 0)
+		{
+			int num = this.freeSpinTimeCount.maxCountValue - this.freeSpinTimeCount.count;
+			if (num != this.lastCountNeed)
+			{
+				this.lastCountNeed = num;
+				this.tNextTurnCount.text = (num / 3600).ToString("00") + ":" + (num % 3600 / 60).ToString("00") + ":" + (num % 60).ToString("00");
+			}
+		}
+		else
+		{
+			this.tNextTurnCount.text = string.Empty;
+		}
+	}
+
+	private void Init()
+	{
+		this.tSpinCount.text = GameManager.dataSave.spinCount.ToString();
+		if (GameManager.dataSave.spinCount.GetValue() > 0)
+		{
+			this.canSpin = true;
+			this.bSpin.image.sprite = this.sprSpin;
+			this.bSpinAnimation.enabled = true;
+		}
+		else
+		{
+			this.canSpin = false;
+			this.bSpinAnimation.enabled = false;
+			this.bSpin.image.sprite = this.sprSpinGray;
+		}
+		// 2500 coins is the spin price, the same value BuySpin checks and charges.
+		if (GameManager.dataSave.coin.GetValue() >= 2500)
+		{
+			this.bBuy.image.sprite = this.sprBuy;
+		}
+		else
+		{
+			this.bBuy.image.sprite = this.sprBuyGray;
+		}
+		if (GameManager.dataSave.haveFreeSpin.GetValue() == 1)
+		{
+			this.bFree.image.sprite = this.sprFree;
+		}
+		else
+		{
+			this.bFree.image.sprite = this.sprFreeGray;
+		}
+		if (MenuControl.instance != null)
+		{
+			MenuControl.instance.InitUINotify();
+		}
+		if (SUGame.Get<SUAdmob>().isUnityAdsReady)
+		{
+			this.bVideo.image.sprite = this.sprVideo;
+		}
+		else
+		{
+			this.bVideo.image.sprite = this.sprVideoGray;
+		}
+	}
+
+	public void StartSpin()
+	{
+		if (this.canSpin)
+		{
+			// Total rotation is a random 50 to 149 degrees.
+			float num = (float)UnityEngine.Random.Range(50, 150);
+			// The spin is spent and counted for the quest and achievement before the animation, so
+			// leaving early still uses it.
+			GameManager.dataSave.spinCount -= new SafeInt(1);
+			DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_ROLL_SPIN_2_TIMES, 1);
+			AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_roll_lucky).completedValue++;
+			this.Init();
+			base.StartCoroutine(this.SpinCoroutine(num));
+		}
+	}
+
+	public void GetFreeSpin()
+	{
+		if (GameManager.dataSave.haveFreeSpin.GetValue() == 1)
+		{
+			GameManager.dataSave.haveFreeSpin = new SafeInt(0);
+			GameManager.dataSave.spinCount += new SafeInt(1);
+			// Restarts the free-spin timer; haveFreeSpin stays 0 until NewFreeSpin runs again.
+			TimeCountExtension.TimeCountExtension.instance.ResetTimeCount(this.freeSpinTimeCount.name);
+			this.Init();
+			GameManager.SaveData();
+		}
+	}
+
+	/// <summary>
+	/// Reward for the AddOneSpin ad; needs a SpinControl instance to have run Awake.
+	/// </summary>
+	public static void AddOneSpin()
+	{
+		GameManager.dataSave.spinCount += new SafeInt(1);
+		SpinControl.instance.Init();
+		GameManager.SaveData();
+	}
+
+	public void BuySpin()
+	{
+		if (GameManager.dataSave.coin.GetValue() >= 2500)
+		{
+			GameManager.dataSave.coin -= new SafeInt(2500);
+			GameManager.dataSave.spinCount += new SafeInt(1);
+			this.Init();
+			GameManager.SaveData();
+		}
+	}
+
+	public void WatchVideoGetMoreSpin()
+	{
+		if (SUGame.Get<SUAdmob>().isUnityAdsReady)
+		{
+			SUGame.Get<SUAnalytics>().FreeBooster("Free_Spin");
+			SUGame.Get<SUAdmob>().ShowUnityAds(RewardVideoType.AddOneSpin);
+		}
+		else
+		{
+			GameManager.ShowNotify(LanguageKey.msg_no_video_show, "Caution");
+		}
+	}
+
+	private IEnumerator SpinCoroutine(float _rot)
+	{
+		SpinItem nearest = this.listSpinItems[0];
+		float rot = _rot;
+		// Speed starts at rot/30 and drops by deltaTime each frame, e.g. 90 gives a starting speed
+		// of 3 degrees per frame.
+		float speed = rot / 30f;
+		while (speed > 0f)
+		{
+			rot -= speed;
+			speed -= Time.deltaTime;
+			this.itemGroup.transform.rotation = Quaternion.Euler(0f, 0f, rot);
+			yield return null;
+			// The winner is the slot icon nearest the arrow, measured after each frame's rotation.
+			float mindis = 100000f;
+			for (int i = 0; i < this.listSpinItems.Count; i++)
+			{
+				float num = Vector3.Distance(this.listSpinItems[i].iItemIcon.transform.position, this.iArrow.transform.position);
+				if (num < mindis)
+				{
+					mindis = num;
+					nearest = this.listSpinItems[i];
+				}
+			}
+		}
+		// The reward goes to the slot that was nearest when speed reached zero, and is saved at
+		// once.
+		GameManager.CreateRewardEffect((nearest.item.quantity <= 5) ? nearest.item.quantity : 5, nearest.img.transform.position, nearest.iItemIcon.sprite, nearest.item.quantity, true);
+		GameManager.UpdateSaveItem(nearest.item.type, nearest.item.quantity);
+		GameManager.SaveData();
+		yield break;
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class TestMove : MonoBehaviour
+{
+    public Transform obj1;
+    public Transform obj2;
+    public Rigidbody2D obj2Rig;
+
+    float speed = 3;
+    void Start()
+    {
+        obj2Rig.velocity = -obj2.up * speed;
+    }
+
+    void Update()
+    {
+        obj1.Translate(Vector3.down * Time.deltaTime * speed);
+
+        Debug.Log(" obj1Y : " + obj1.position.y + "/    obj2Y : " + obj2.position.y + " / deltaY : " + (obj1.position.y - obj2.position.y));
+    }
+}
