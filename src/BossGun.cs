@@ -397,7 +397,7 @@ public class BossGun : MonoBehaviour
                         bullet.render.sprite = GameDefine.instance.defaultBossBulletSpr;
                     }
 
-                    bullet.SetBullet(bossId, speed, rot, rotateMove: isRotateMove, rotateInc: rotInc, bounce: isBounce);
+                    bullet.SetBullet(bossId, speed, rot, rotateMove: isRotateMove, rotInc: rotInc, isBounce: isBounce);
                 }
 
                 yield return new WaitForSeconds(delayShot);

@@ -241,7 +241,7 @@ public class Player : MonoBehaviour
     void Update()
     {
         // The timer pauses whenever the game is not in the PLAYING state.
-        if (superPowerTime > 0 && GameManager.gameState == GameManager.GameState.PLAYING)
+        if (superPowerTime > 0 && GameManager.gameState == GameState.PLAYING)
         {
             superPowerTime -= Time.deltaTime;
             if (superPowerTime <= 0)
@@ -318,7 +318,7 @@ public class Player : MonoBehaviour
         if (col.CompareTag("BossBull") || col.CompareTag("Boss"))
         {
             // Contact only kills outside non-playing states. safeLife is not checked here.
-            if (GameManager.gameState == GameManager.GameState.PLAYING)
+            if (GameManager.gameState == GameState.PLAYING)
             {
                 playerCtrl.Death();
             }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Spin.Utils;
 
 /// <summary>
 /// Pre-level popup: sets difficulty from saved stars, shows required stars and gold reward, and

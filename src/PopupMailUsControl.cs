@@ -5,7 +5,7 @@ public class PopupMailUsControl : MonoBehaviour
     public int rateStar;
     public void MailUs()
     {
-        TelroMex.Get<SUAnalytics>().Rating(GameManager.dataSave.rateStar, "MailUs");
+        SUGame.Get<SUAnalytics>().Rating(GameManager.dataSave.rateStar, "MailUs");
         GameManager.rated = false;
         SendMail();
         Close();
@@ -13,14 +13,14 @@ public class PopupMailUsControl : MonoBehaviour
 
     public void NotNoew()
     {
-        TelroMex.Get<SUAnalytics>().Rating(GameManager.dataSave.rateStar, "NotNow");
+        SUGame.Get<SUAnalytics>().Rating(GameManager.dataSave.rateStar, "NotNow");
         Close();
     }
 
     void Close()
     {
         PopupManager.instance.HidePopup(PopupName.POPUP_MAIL_US);
-        if (WindowManager.GetOpeningWindow() == WindowName.TITLE_WINDOW)
+        if (WindowManager.GetOpeningWindow() == GameWindow.GW_PLAY)
         {
             GameManager.gameState = GameState.WIN_POPUP;
             GameplayPopupControl.instance.ShowPopup();

@@ -30,7 +30,7 @@ public class PopupRateControl : MonoBehaviour
 
     void OnDisable()
     {
-        if(WindowManager.GetOpeningWindow() == WindowName.TITLE_WINDOW)
+        if(WindowManager.GetOpeningWindow() == GameWindow.GW_PLAY)
         {
             if (rateResult <= 0 || rateResult >= 5)
             {
@@ -64,7 +64,7 @@ public class PopupRateControl : MonoBehaviour
         if(id == listStars.Count - 1)
         {
 
-            TelroMex.Get<SUAnalytics>().Rating(GameManager.dataSave.rateStar, "OpenStore");
+            SUGame.Get<SUAnalytics>().Rating(GameManager.dataSave.rateStar, "OpenStore");
             Application.OpenURL("https://play.google.com/store/apps/details?id=" + Application.identifier);
             Invoke("Close", 1f);
         }

@@ -1,4 +1,3 @@
-using Excellence;
 using UnityEngine;
 using System.Collections;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using Firebase.Analytics;
 using GoogleMobileAds.Api;
 using GoogleMobileAds;
 using UnityEngine;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Ext;
-using Paths;
 using DG.Tweening;
 using System.Runtime.ExceptionServices;
 

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class AchievementSaveInfo
+{
+    public int levelRewarded;
+    public int completedValue;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class CardSaveInfo
+{
+    public CardType cardType;
+    public SafeInt level;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public enum ClaimStatus
+{
+    CANT, CAN
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public enum GameMode
+{
+    CAMPAIGN, ENDLESS, BOSS,
+    LEVEL = CAMPAIGN
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ItemSaveInfo
+{
+    public ItemType type;
+    public SafeInt number;
+}

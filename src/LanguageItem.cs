@@ -1,0 +1,6 @@
+[System.Serializable]
+public class LanguageItem
+{
+    public string key;
+    public string value;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public enum RewardVideoType
+{
+    Noone, AddOneLife, AddOneSpin, Bonus, X2Gold
+}

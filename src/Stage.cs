@@ -1,0 +1,6 @@
+[System.Serializable]
+public class Stage
+{
+    public int level;
+    public SafeInt star;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public enum TypeDailyQuest
+{
+    BOSS, CAMPAIN, ENDLESS, OTHER, SOCIAL
+}
