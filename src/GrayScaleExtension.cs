@@ -16,6 +16,10 @@ public static class GrayScaleExtension
 
     public static void SetGrayScale(Image img, bool isGray)
     {
+        if (!dictSprites.ContainsKey(img))
+        {
+            return;
+        }
         img.sprite = dictSprites[img][isGray ? 1 : 0];
     }
 }

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one global world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game the way the host does, each test on a fresh save in its own folder.
+/// </summary>
+public static class TestScene
+{
+    public static GameObject Start()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", dir);
+        return Launch();
+    }
+
+    /// <summary>
+    /// Launches again on the current save folder; the engine and the game's statics start over as
+    /// in a new process.
+    /// </summary>
+    public static GameObject Launch()
+    {
+        EngineHost.Reset();
+        EngineHost.Seed(1);
+        EngineHost.LogEnabled = false;
+        foreach (Type t in typeof(MainScene).Assembly.GetTypes())
+        {
+            if (!t.ContainsGenericParameters && t.TypeInitializer != null)
+            {
+                t.TypeInitializer.Invoke(null, null);
+            }
+        }
+        return MainScene.Load();
+    }
+
+    public static void Tap(string path, string method, string arg = null)
+    {
+        Assert.Null(EngineHost.Tap(path, method, arg));
+        EngineHost.Frame();
+    }
+
+    public static void Wait(float seconds)
+    {
+        EngineHost.Run(seconds);
+    }
+
+    public static string Screen()
+    {
+        return EngineHost.ScreenText();
+    }
+}
