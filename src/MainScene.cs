@@ -147,6 +147,11 @@ public static class MainScene
 
         popupRoot = Obj("Popups", r).transform;
         BuildPopups(menu, hud, database, def);
+        SpinControl spin = root.GetComponentInChildren<SpinControl>(true);
+        ChestGroupControl chest = root.GetComponentInChildren<ChestGroupControl>(true);
+        timeCount.listTimeCount[0].onCountCompleted.AddPersistentListener(spin, "NewFreeSpin");
+        timeCount.listTimeCount[1].onCountCompleted.AddPersistentListener(chest, "SetCanOpenNormalChest");
+        timeCount.listTimeCount[2].onCountCompleted.AddPersistentListener(chest, "SetCanOpenEpicChest");
 
         hud.listEndlessModeLife = Many<Image>(hud.transform, "iLife", 3);
         def.bossHpBar = Add<Image>("bossHpBar", hud.transform);
@@ -392,9 +397,11 @@ public static class MainScene
         Apply(daily, "DailyReward");
         daily.gridView = Grid<SpinItem>(board, null);
         Btns(daily, board, "bClaim=Claim", "bClose=Close");
+        Fill(daily, daily.bClaim.transform, "tClaim");
         Fill(daily, board);
 
         QuestControl quest = Popup<QuestControl>(PopupName.POPUP_QUEST);
+        board.gameObject.AddComponent<DailyQuestControl>();
         for (int i = 0; i < 5; i++)
         {
             DailyQuestItem row = Add<DailyQuestItem>("Quest" + i, board);

@@ -103,7 +103,7 @@ public class SelectLevelControl : MonoBehaviour
     {
         float maxHeight = 0, minHeight = 0;
 
-        levelsButton = levelButtonGroup.GetComponentsInChildren<LevelButton>();
+        levelsButton = levelButtonGroup.GetComponentsInChildren<LevelButton>(true);
 
         if (levelsButton[0].transform.position.y < minHeight)
         {
