@@ -336,6 +336,8 @@ public static class MainScene
             Obj("icon", small.transform, typeof(Image));
             upgrade.listShipSmallButton.Add(small);
         }
+        Fill(upgrade, upgrade.unlocked.transform, "tUpgrade1", "tUpgrade2", "tUpgradeLevelLimitPrice", "tUpgradePowerPrice");
+        Fill(upgrade, upgrade.locked.transform, "tUnlockPrice", "tUnlockPriceAlpha", "iUnlockPriceIcon");
         Fill(upgrade, board);
 
         PopupShopControl shop = Popup<PopupShopControl>(PopupName.POPUP_SHOP);

@@ -99,7 +99,7 @@ public class PopupShopControl : MonoBehaviour
     {
         canBuy = false;
         listAllIapProduct = new List<IAPProductModule>();
-        tab = ShopTab.GOLD;
+        tab = _tab;
         for (int i = 0; i < listShopGroup.Count; i++)
         {
             for (int j = 0; j < listShopGroup[i].listProduct.Count; j++)
@@ -112,7 +112,7 @@ public class PopupShopControl : MonoBehaviour
         {
             listShopGroup[i].gameObject.SetActive(false);
         }
-        tab = ShopTab.GOLD;
+        tab = _tab;
     }
 
     public void OPENTAB(int id)

@@ -78,6 +78,22 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
+        // A store answers once it has fetched the products: on a later frame, never inside Initialize.
+        static readonly List<System.Action> answers = new List<System.Action>();
+        static int asked;
+
+        static UnityPurchasing()
+        {
+            EngineHost.TweenUpdate += () =>
+            {
+                if (answers.Count == 0 || EngineHost.frameCount <= asked) return;
+                var due = answers.ToArray();
+                answers.Clear();
+                foreach (var answer in due) answer();
+            };
+            EngineHost.OnReset += answers.Clear;
+        }
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var all = builder.defs.ConvertAll(d => new Product
@@ -85,7 +101,8 @@ namespace UnityEngine.Purchasing
                 definition = d,
                 metadata = new ProductMetadata { localizedPriceString = StandardPurchasingModule.Prices.TryGetValue(d.id, out var price) ? price : StandardPurchasingModule.DefaultPrice }
             });
-            listener.OnInitialized(new Store { listener = listener, products = new ProductCollection { all = all.ToArray() } }, new Store());
+            asked = EngineHost.frameCount;
+            answers.Add(() => listener.OnInitialized(new Store { listener = listener, products = new ProductCollection { all = all.ToArray() } }, new Store()));
         }
 
         class Store : IStoreController, IExtensionProvider
