@@ -18,6 +18,14 @@ public class ChooseLanguageItem : MonoBehaviour
         GetComponent<Button>().onClick.AddListener(Choose);
     }
 
+    /// <summary>
+    /// Named after its language so each copy of the template has its own path.
+    /// </summary>
+    void Start()
+    {
+        name = language.ToString();
+    }
+
     public void Choose()
     {
         SoundManager.instance.PlaySound(AudioClipType.CLICK);

@@ -169,7 +169,8 @@ namespace UnityEngine
             if (!g.activeInHierarchy) return;
             var t = g.GetComponent<Text>();
             var m = g.GetComponent<TextMesh>();
-            string s = t != null && t.enabled ? t.text : m != null ? m.text : null;
+            var tg = g.GetComponent<Toggle>();
+            string s = t != null && t.enabled ? t.text : m != null ? m.text : tg != null ? (tg.isOn ? "on" : "off") : null;
             if (!string.IsNullOrEmpty(s)) sb.Append(PathOf(g)).Append(": ").Append(s.Replace("\n", "\\n")).Append('\n');
             foreach (var c in g.transform.children) Texts(c.go, sb);
         }
