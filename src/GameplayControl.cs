@@ -167,8 +167,8 @@ public class GameplayControl : MonoBehaviour {
         score = new SafeInt(0);
         time = 0;
         Time.timeScale = 1;
-        player.btUseItemMissile.SetActive(false);
-        player.btUseItemShield.SetActive(false);
+        player.btUseItemMissile.SetActive(GameManager.isUsingMissile);
+        player.btUseItemShield.SetActive(GameManager.isUsingShield);
         player.shipWings.SetActive(false);
         // TimeCount ticks once a second from here on. CancelAllInvokeMethod or OnDisable is the
         // only thing that stops it.

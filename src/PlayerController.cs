@@ -248,6 +248,8 @@ public class PlayerController : MonoBehaviour
         PoolManager.Spawn<ShipDieEffect>("ShipDieEffect", mTransform.position, Quaternion.identity);
         SlowMotion();
         GameplayControl gameplay = GameplayControl.instance;
+        // The replay of the lose popup (PopupWin.Replay) restores this level, as after a win.
+        GameManager.currentLevelTemp = GameManager.currentLevel;
         if (GameManager.isUsingHeart)
         {
             GameManager.isUsingHeart = false;
@@ -275,6 +277,10 @@ public class PlayerController : MonoBehaviour
         else
         {
             GameManager.gameState = gameplay.continuePlayLevel < GameManager.maxcontinuePlayLevel ? GameState.SAVE_LIFE : GameState.LOSE_POPUP;
+        }
+        if (GameManager.gameState == GameState.LOSE_POPUP)
+        {
+            gameplay.CancelAllInvokeMethod();
         }
         gameObject.SetActive(false);
         gameplay.gameplayPopupControl.ShowPopup();

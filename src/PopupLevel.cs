@@ -86,6 +86,7 @@ public class PopupLevel : MonoBehaviour
 		GameManager.isUsingPower = false;
 		GameManager.isUsingShield = false;
 		GameManager.isUsingSuperPower = false;
+		GameManager.isUsingHeart = false;
 		InitRewardGold();
 		InitSelectDifficultButton();
 	}

@@ -31,6 +31,7 @@ public class PopupSaveMe : MonoBehaviour
         SoundManager.instance.PlaySound(AudioClipType.CLICK);
         PopupManager.instance.HidePopup(PopupName.POPUP_SAVE_LIFE);
         GameManager.gameState = GameState.LOSE_POPUP;
+        GameplayControl.instance.CancelAllInvokeMethod();
         GameplayPopupControl.instance.ShowPopup();
     }
 

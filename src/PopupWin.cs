@@ -11,7 +11,7 @@ public class PopupWin : MonoBehaviour
     int boss;
 
     public Button bNext, bReplay;
-    bool canGoOut;
+    bool canGoOut = true;
     public Sprite sprNext, sprReplay;
     public Text tTitle;
     public Text tTimeTitle;
@@ -381,6 +381,7 @@ public class PopupWin : MonoBehaviour
                     if (GameManager.currentLevel <= GameManager.dataSave.levelMax.GetValue())
                     {
                         PopupManager.instance.HidePopup(PopupName.POPUP_WIN);
+                        PopupManager.instance.HidePopup(PopupName.POPUP_LOSE);
 
                         if (!GameManager.isLevelShowRatePopup)
                         {
