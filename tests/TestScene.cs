@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -32,7 +33,12 @@ public static class TestScene
         {
             if (!t.ContainsGenericParameters && t.TypeInitializer != null)
             {
-                t.TypeInitializer.Invoke(null, null);
+                // TypeInitializer.Invoke does not run a static constructor again; a call from IL does.
+                DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, t, true);
+                ILGenerator il = init.GetILGenerator();
+                il.Emit(OpCodes.Call, t.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                init.Invoke(null, null);
             }
         }
         return MainScene.Load();
