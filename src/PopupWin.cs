@@ -323,7 +323,7 @@ public class PopupWin : MonoBehaviour
         switch (GameManager.currentGameMode)
         {
             case GameMode.CAMPAIGN:
-                WindowManager.OpenWindow(GameWindow.GW_SELECT_LEVEL);
+                PopupManager.instance.HidePopup(PopupName.POPUP_WIN);
 
                 if (!GameManager.isLevelShowRatePopup)
                 {
@@ -335,9 +335,11 @@ public class PopupWin : MonoBehaviour
                 if (GameManager.currentLevel >= GameManager.dataSave.levelMax.GetValue() - 1)
                 {
                     GameManager.currentLevel = GameManager.dataSave.levelMax.GetValue();
+                    GameManager.isBossLevel = GameManager.currentLevel % 4 == 0;
 
                     GameManager.isAutoShowPopupLevel = true;
                 }
+                WindowManager.OpenWindow(GameWindow.GW_SELECT_LEVEL);
 
                 break;
 
