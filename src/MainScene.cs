@@ -219,9 +219,11 @@ public static class MainScene
         Player player = go.GetComponent<Player>();
         PlayerController pc = go.GetComponent<PlayerController>();
         pc.maskCheck = (1 << EnemyLayer) | (1 << StoneLayer) | (1 << BossLayer);
-        // The beam of ship 8 hurts by ray (PlayerController), so its object has no collider.
+        // The beam of ship 8 hurts by ray (PlayerController), so its object has no collider and its
+        // BulletController stays off (a live one would pool the beam once the ship leaves the screen).
         player.lazer8 = At(Obj("lazer8", go.transform, typeof(SpriteRenderer), typeof(BulletController)), 0f, 0.5f, 0f);
         player.lazer8.GetComponent<BulletController>().trail = Add<TrailRenderer>("trail", player.lazer8.transform);
+        player.lazer8.GetComponent<BulletController>().enabled = false;
         player.lazer8.SetActive(false);
         player.useItemGroup = Obj("useItemGroup", go.transform);
         Btns(player, player.useItemGroup.transform, "btUseItemShield=UseItemShield", "btUseItemMissile=UseItemMissile");
