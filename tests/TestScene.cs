@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
@@ -31,7 +32,18 @@ public static class TestScene
         EngineHost.LogEnabled = false;
         foreach (Type t in typeof(MainScene).Assembly.GetTypes())
         {
-            if (!t.ContainsGenericParameters && t.TypeInitializer != null)
+            if (t.ContainsGenericParameters)
+            {
+                continue;
+            }
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly)
+                {
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                }
+            }
+            if (t.TypeInitializer != null)
             {
                 // TypeInitializer.Invoke does not run a static constructor again; a call from IL does.
                 DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, t, true);
