@@ -122,12 +122,14 @@ public static class MainScene
         Fill(sel, sel.campaignUI.transform, "tTotalStar");
         EndlessMenuControl endless = Add<EndlessMenuControl>("endlessUI", st);
         Btns(endless, endless.transform, "bPlay=Play", "bClaim=Claim");
+        Fill(endless, endless.bClaim.transform, "tClaim");
         Fill(endless, endless.transform);
         sel.endlessUI = endless.gameObject;
         BossMenuControl bossMenu = Add<BossMenuControl>("bossUI", st);
         Transform bt = bossMenu.transform;
         bossMenu.claimGroup = Obj("claimGroup", bt);
         Btns(bossMenu, bossMenu.claimGroup.transform, "bClaim=Claim");
+        Fill(bossMenu, bossMenu.bClaim.transform, "tClaim");
         Btns(bossMenu, bt, "bNext=NextBoss", "bBack=BackBoss", "bEasy=Play:1", "bMedium=Play:2", "bHard=Play:3");
         bossMenu.listCrystalDropText = Many<Text>(bt, "tCrystalDrop", 3);
         bossMenu.listCystalDropPercentText = Many<Text>(bt, "tDropPercent", 3);

@@ -72,6 +72,7 @@ public class PopupLevel : MonoBehaviour
 				tDificult.text = GameManager.GetDifficultName();
 				break;
 			case GameMode.ENDLESS:
+				requireStar = 0;
 				campaignUI.SetActive(false);
 				endlessUI.SetActive(true);
 				tChooseBoosters.text = LanguageManager.GetText(LanguageKey.msg_choose_boosters_start);

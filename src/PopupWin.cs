@@ -167,7 +167,8 @@ public class PopupWin : MonoBehaviour
                             var ramdom = Random.Range(0, 100) < rateDropRateBonus ? true : false;
                             if (ramdom)
                             {
-                                GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal);
+                                GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal, 1);
+                                GameManager.dataSave.crystal += new SafeInt(1);
                                 GameManager.dataSave.listBossSaveData[bossIndex].easyCrystalDropCount += 1;
                             }    
                         }
@@ -182,7 +183,8 @@ public class PopupWin : MonoBehaviour
                             var ramdom = Random.Range(0, 100) < rateDropRateBonus ? true : false;
                             if (ramdom)
                             {
-                                GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal);
+                                GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal, 1);
+                                GameManager.dataSave.crystal += new SafeInt(1);
                                 GameManager.dataSave.listBossSaveData[bossIndex].mediumCrystalDropCount += 1;
                             }
                         }
@@ -197,7 +199,8 @@ public class PopupWin : MonoBehaviour
                             var ramdom = Random.Range(0, 100) < rateDropRateBonus ? true : false;
                             if (ramdom)
                             {
-                                GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal);
+                                GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal, 1);
+                                GameManager.dataSave.crystal += new SafeInt(1);
                                 GameManager.dataSave.listBossSaveData[bossIndex].hardCrystalDropCount += 1;
                             }
                         }
@@ -399,6 +402,7 @@ public class PopupWin : MonoBehaviour
                     GameDefine.instance.bossHpBar.gameObject.SetActive(false);
                     GameDefine.instance.bossHpBar2.gameObject.SetActive(false);
                     PopupManager.instance.HidePopup(PopupName.POPUP_LOSE);
+                    PopupManager.instance.HidePopup(PopupName.POPUP_WIN);
 
                     WindowManager.OpenWindow(GameWindow.GW_PLAY);
                     GameplayControl.instance.StartNewGame();
