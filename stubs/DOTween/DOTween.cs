@@ -18,7 +18,7 @@ namespace DG.Tweening
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore }
 
-    public abstract class Tween
+    public class Tweener
     {
         internal object target, id;
         internal float duration, delay, elapsed;
@@ -33,7 +33,7 @@ namespace DG.Tweening
         internal void Step()
         {
             if (killed || paused) return;
-            if (target is UnityEngine.Object o && (o == null || o is Component c && c.gameObject == null)) { killed = true; return; }
+            if (target is UnityEngine.Object o && o == null) { killed = true; return; }
             float dt = independent ? Time.unscaledDeltaTime : Time.deltaTime;
             if (delay > 0f) { delay -= dt; if (delay > 0f) return; dt = -delay; delay = 0f; }
             if (!started) { started = true; setup(); }
@@ -43,19 +43,9 @@ namespace DG.Tweening
                 bool back = loopType == LoopType.Yoyo && (loop & 1) == 1;
                 float u = duration > 0f ? elapsed / duration : 1f;
                 if (u < 1f) { apply(Eval(back ? 1f - u : u)); return; }
-                if (++loop >= loops && loops >= 0 || duration <= 0f) { Finish(back ? 0f : 1f); return; }
+                if (++loop >= loops || duration <= 0f) { Finish(back ? 0f : 1f); return; }
                 elapsed -= duration;
             }
-        }
-
-        internal void Kill(bool complete)
-        {
-            if (complete && !killed)
-            {
-                if (!started) { started = true; setup(); }
-                Finish(loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0 ? 0f : 1f);
-            }
-            killed = true;
         }
 
         void Finish(float x)
@@ -80,11 +70,9 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween { }
-
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        static readonly List<Tweener> tweens = new List<Tweener>();
 
         static DOTween()
         {
@@ -112,32 +100,22 @@ namespace DG.Tweening
             tweens.RemoveAll(t => t.killed);
         }
 
-        static int Each(object targetOrId, Action<Tween> act)
+        internal static void Each(object targetOrId, Action<Tweener> act)
         {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (!t.killed && (ReferenceEquals(t.target, targetOrId) || t.id != null && t.id.Equals(targetOrId))) { act(t); n++; }
-            return n;
+            foreach (var t in tweens)
+                if (!t.killed && (ReferenceEquals(t.target, targetOrId) || t.id != null && t.id.Equals(targetOrId))) act(t);
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            return Each(targetOrId, t => t.Kill(complete));
-        }
-
-        internal static int SetPaused(object target, bool paused)
-        {
-            return Each(target, t => t.paused = paused);
-        }
+        public static void Kill(object targetOrId, bool complete = false) { Each(targetOrId, t => t.killed = true); }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independent = isIndependentUpdate; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+        public static Tweener SetEase(this Tweener t, Ease ease) { t.ease = ease; return t; }
+        public static Tweener SetDelay(this Tweener t, float delay) { t.delay = delay; return t; }
+        public static Tweener SetLoops(this Tweener t, int loops, LoopType loopType) { t.loops = loops; t.loopType = loopType; return t; }
+        public static Tweener SetUpdate(this Tweener t, bool isIndependentUpdate) { t.independent = isIndependentUpdate; return t; }
+        public static Tweener SetId(this Tweener t, object id) { t.id = id; return t; }
+        public static Tweener OnComplete(this Tweener t, TweenCallback action) { t.onComplete = action; return t; }
     }
 }

@@ -43,7 +43,6 @@ namespace DG.Tweening
             }, p =>
             {
                 int n = pts.Length - 1, i = 0;
-                if (n == 0) { t.position = pts[0]; return; }
                 float dist = p * len[n];
                 while (i < n - 1 && len[i + 1] < dist) i++;
                 float seg = len[i + 1] - len[i], u = seg > 0f ? (dist - len[i]) / seg : 1f;
@@ -57,10 +56,9 @@ namespace DG.Tweening
         public static Tweener DOJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             Vector3 s = Vector3.zero;
-            int jumps = Math.Max(1, numJumps);
             return DOTween.Add(t, duration, () => s = t.position, p =>
             {
-                float u = p * jumps;
+                float u = p * numJumps;
                 u -= MathF.Floor(u);
                 t.position = s + (endValue - s) * p + new Vector3(0f, jumpPower * 4f * u * (1f - u), 0f);
             });
@@ -85,14 +83,14 @@ namespace DG.Tweening
             }, p =>
             {
                 int n = pts.Length - 1;
-                float f = Math.Clamp(p, 0f, 1f) * n;
+                float f = p * n;
                 int i = Math.Min((int)f, n - 1);
                 t.localPosition = s + pts[i] + (pts[i + 1] - pts[i]) * (f - i);
             });
         }
 
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
-        public static int DOPause(this Component target) { return DOTween.SetPaused(target, true); }
-        public static int DOPlay(this Component target) { return DOTween.SetPaused(target, false); }
+        public static void DOKill(this Component target) { DOTween.Kill(target); }
+        public static void DOPause(this Component target) { DOTween.Each(target, t => t.paused = true); }
+        public static void DOPlay(this Component target) { DOTween.Each(target, t => t.paused = false); }
     }
 }
