@@ -25,11 +25,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition { Bottom }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class AdFailedToLoadEventArgs : EventArgs { }
 
@@ -60,13 +56,12 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded) return;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             loaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Destroy() { loaded = false; }
+        public void Destroy() { }
     }
 
     public class RewardBasedVideoAd
@@ -91,11 +86,10 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded) return;
             loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdStarted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
