@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable, NonConsumable }
     public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { }
@@ -28,7 +28,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id;
-        public ProductType type;
     }
 
     public class ProductMetadata
@@ -59,9 +58,8 @@ namespace UnityEngine.Purchasing
     {
         // Test-only switch: when a test sets it, purchases answer paid. Nothing in the game or host sets it.
         public static bool TestAnswersPaid;
-        // Prices the store reports, by product id; a product not listed costs DefaultPrice.
+        // Prices the store reports, by product id; a product not listed costs $0.99.
         public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
-        public static string DefaultPrice = "$0.99";
         public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
     }
 
@@ -71,7 +69,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(StandardPurchasingModule module) { return new ConfigurationBuilder(); }
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            defs.Add(new ProductDefinition { id = id, type = type });
+            defs.Add(new ProductDefinition { id = id });
             return this;
         }
     }
@@ -79,19 +77,19 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         // A store answers once it has fetched the products: on a later frame, never inside Initialize.
-        static readonly List<System.Action> answers = new List<System.Action>();
+        static System.Action answer;
         static int asked;
 
         static UnityPurchasing()
         {
             EngineHost.TweenUpdate += () =>
             {
-                if (answers.Count == 0 || EngineHost.frameCount <= asked) return;
-                var due = answers.ToArray();
-                answers.Clear();
-                foreach (var answer in due) answer();
+                if (answer == null || EngineHost.frameCount <= asked) return;
+                var due = answer;
+                answer = null;
+                due();
             };
-            EngineHost.OnReset += answers.Clear;
+            EngineHost.OnReset += () => answer = null;
         }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -99,10 +97,10 @@ namespace UnityEngine.Purchasing
             var all = builder.defs.ConvertAll(d => new Product
             {
                 definition = d,
-                metadata = new ProductMetadata { localizedPriceString = StandardPurchasingModule.Prices.TryGetValue(d.id, out var price) ? price : StandardPurchasingModule.DefaultPrice }
+                metadata = new ProductMetadata { localizedPriceString = StandardPurchasingModule.Prices.TryGetValue(d.id, out var price) ? price : "$0.99" }
             });
             asked = EngineHost.frameCount;
-            answers.Add(() => listener.OnInitialized(new Store { listener = listener, products = new ProductCollection { all = all.ToArray() } }, new Store()));
+            answer = () => listener.OnInitialized(new Store { listener = listener, products = new ProductCollection { all = all.ToArray() } }, new Store());
         }
 
         class Store : IStoreController, IExtensionProvider
