@@ -4,19 +4,15 @@ using UnityEngine;
 public class SUGame : MonoBehaviour
 {
     static SUGame instance;
-    BaseSUUnit[] units;
 
     void Awake()
     {
         instance = this;
-        units = GetComponentsInChildren<BaseSUUnit>(true);
-        foreach (var unit in units) unit.Init();
+        foreach (var unit in GetComponentsInChildren<BaseSUUnit>(true)) unit.Init();
     }
 
     public static T Get<T>() where T : BaseSUUnit
     {
-        foreach (var unit in instance.units)
-            if (unit is T found) return found;
-        return null;
+        return instance.GetComponentInChildren<T>(true);
     }
 }
