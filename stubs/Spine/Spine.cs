@@ -18,7 +18,7 @@ namespace Spine.Unity
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public virtual void Initialize(bool overwrite) { }
+        public void Initialize(bool overwrite) { }
     }
 
     public class SkeletonAnimation : SkeletonRenderer
