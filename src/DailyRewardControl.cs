@@ -32,7 +32,6 @@ public class DailyRewardControl : MonoBehaviour
     void Start()
     {
         listDays = new List<SpinItem>();
-        gridView.Init();
         for (int i = 0; i < listItems.Count; i++)
         {
             SpinItem day = gridView.AddContent().GetComponent<SpinItem>();
@@ -76,7 +75,7 @@ public class DailyRewardControl : MonoBehaviour
         GameManager.UpdateSaveItem(item.type, item.quantity);
         GameManager.SaveData();
         SoundManager.instance.PlaySound(AudioClipType.DAILY_GIFT);
-        GameManager.CreateRewardEffect(item.quantity <= 5 ? item.quantity : 5, listDays[today].img.transform.position, GameManager.PackItemTypeToSprite(item.type), item.quantity);
+        GameManager.CreateRewardEffect(item.quantity, listDays[today].img.transform.position, GameManager.PackItemTypeToSprite(item.type), item.quantity);
         MenuControl.instance.InitUINotify();
         Refresh();
     }
