@@ -39,10 +39,7 @@ public class LevelButton : MonoBehaviour
         line.SetPosition(1, transform.position);
         line.startWidth = 0.1f;
         line.endWidth = 0.1f;
-        if (GameDefine.instance.levelLineMaterial != null)
-        {
-            line.material = GameDefine.instance.levelLineMaterial;
-        }
+        line.material = GameDefine.instance.levelLineMaterial;
     }
 
     /// <summary>
