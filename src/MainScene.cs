@@ -47,11 +47,7 @@ public static class MainScene
         SoundManager sound = Add<SoundManager>("SoundManager", r);
         sound.AS_MUSIC = Add<AudioSource>("Music", sound.transform);
         sound.AS_SOUND = Add<AudioSource>("Sound", sound.transform);
-        sound.listAudioClip = new List<AudioClip>();
-        foreach (string clip in Enum.GetNames(typeof(AudioClipType)))
-        {
-            sound.listAudioClip.Add(Resources.Load<AudioClip>(clip));
-        }
+        sound.listAudioClip = new List<AudioClip>(Array.ConvertAll(Enum.GetNames(typeof(AudioClipType)), clip => Resources.Load<AudioClip>(clip)));
         PoolManager pool = Add<PoolManager>("PoolManager", r);
         pool.listPrefap = new List<GameObject>();
         TimeCountExtension.TimeCountExtension timeCount = Add<TimeCountExtension.TimeCountExtension>("TimeCountExtension", r);
@@ -305,11 +301,7 @@ public static class MainScene
         PopupRewardControl reward = Popup<PopupRewardControl>(PopupName.POPUP_REWARDED);
         reward.rewardItemsGroup = (RectTransform)Obj("rewardItemsGroup", board, typeof(RectTransform)).transform;
         reward.listRewardIcon = Many<Image>(reward.rewardItemsGroup, "iReward", 5);
-        reward.listRewardText = new List<Text>();
-        foreach (Image icon in reward.listRewardIcon)
-        {
-            reward.listRewardText.Add(Add<Text>("tValue", icon.transform));
-        }
+        reward.listRewardText = reward.listRewardIcon.ConvertAll(icon => Add<Text>("tValue", icon.transform));
         Btns(reward, board, "bOk=Close");
         Fill(reward, board);
 
@@ -365,11 +357,7 @@ public static class MainScene
         };
         ShopPackItem packItem = shop.listShopGroup[1].GetComponent<ShopPackControl>().gridView.itemTemplate.GetComponent<ShopPackItem>();
         packItem.listItemIcon = Many<Image>(packItem.itemsRect, "iItem", 4);
-        packItem.listItemValue = new List<Text>();
-        foreach (Image icon in packItem.listItemIcon)
-        {
-            packItem.listItemValue.Add(Add<Text>("tValue", icon.transform));
-        }
+        packItem.listItemValue = packItem.listItemIcon.ConvertAll(icon => Add<Text>("tValue", icon.transform));
         shop.goldGroup = shop.listShopGroup[0].gameObject;
         shop.packGroup = shop.listShopGroup[1].gameObject;
         shop.miscGroup = shop.listShopGroup[2].gameObject;
