@@ -20,14 +20,8 @@ public class LoadGameData
     public static void LoadLevelDefineData()
     {
         GameManager.levelDefine = JsonUtility.FromJson<LevelDefine>(Resources.Load<TextAsset>("LevelDefine").text);
-        if (GameManager.EnemyDataDict == null)
-        {
-            GameManager.EnemyDataDict = new Dictionary<int, Dictionary<int, List<EnemyObject>>>();
-        }
-        if (GameManager.StoneDataDict == null)
-        {
-            GameManager.StoneDataDict = new Dictionary<int, Dictionary<int, List<StoneObject>>>();
-        }
+        GameManager.EnemyDataDict = new Dictionary<int, Dictionary<int, List<EnemyObject>>>();
+        GameManager.StoneDataDict = new Dictionary<int, Dictionary<int, List<StoneObject>>>();
     }
 
     /// <summary>
