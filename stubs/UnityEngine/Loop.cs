@@ -18,7 +18,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
         public void CancelInvoke() => Invoker.Cancel(this, null);
         public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
-        public bool IsInvoking(string methodName) => Invoker.Pending(this, methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -29,7 +28,6 @@ namespace UnityEngine
             }
             return Coroutine.Start(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
         public void StopCoroutine(IEnumerator routine)
         {
             if (routines != null) routines.Find(c => c.routine == routine)?.Stop();
@@ -101,7 +99,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> starts = new List<MonoBehaviour>();
-        internal static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
+        internal static readonly List<GameObject> destroys = new List<GameObject>();
         internal static double time, unscaledTime;
         internal static float deltaTime, unscaledDeltaTime, timeScale = 1;
         internal static int frameCount;
@@ -166,10 +164,9 @@ namespace UnityEngine
             Input.MouseEvents();
             foreach (var b in behaviours.ToArray()) if (b.update != null && b.live && b.started && !b.destroyed) Messages.Safe(b.update);
             Invoker.Run();
-            Coroutine.Run(false);
+            Coroutine.Run();
             if (TweenUpdate != null) Messages.Safe(TweenUpdate);
             foreach (var b in behaviours.ToArray()) if (b.lateUpdate != null && b.live && b.started && !b.destroyed) Messages.Safe(b.lateUpdate);
-            Coroutine.Run(true);
             RunDestroys();
         }
 
@@ -182,37 +179,21 @@ namespace UnityEngine
         static void RunDestroys()
         {
             if (destroys.Count == 0) return;
-            var due = destroys.FindAll(d => d.Value <= time);
-            destroys.RemoveAll(d => d.Value <= time);
-            foreach (var d in due) DestroyNow(d.Key);
+            var due = destroys.ToArray();
+            destroys.Clear();
+            foreach (var o in due) DestroyNow(o);
             behaviours.RemoveAll(b => b.destroyed);
         }
 
-        static void DestroyNow(Object o)
+        static void DestroyNow(GameObject g)
         {
-            if (o.destroyed) return;
-            if (o is GameObject g)
-            {
-                var tree = g.Tree();
-                foreach (var x in tree) foreach (var c in x.components.ToArray()) if (c is MonoBehaviour b && b.live) { b.live = false; Messages.Send(b, "OnDisable"); }
-                foreach (var x in tree) foreach (var c in x.components.ToArray()) if (c is MonoBehaviour b && b.awoken) Messages.Send(b, "OnDestroy");
-                g.transform.parentT?.children.Remove(g.transform);
-                g.transform.parentT = null;
-                foreach (var x in tree) Kill(x);
-            }
-            else if (o is Component c && !(o is Transform))
-            {
-                if (c is MonoBehaviour b)
-                {
-                    if (b.live) { b.live = false; Messages.Send(b, "OnDisable"); }
-                    if (b.awoken) Messages.Send(b, "OnDestroy");
-                    b.StopAllCoroutines();
-                }
-                c.go.components.Remove(c);
-                c.OnDetach();
-                c.destroyed = true;
-            }
-            else if (!(o is Component)) o.destroyed = true;
+            if (g.destroyed) return;
+            var tree = g.Tree();
+            foreach (var x in tree) foreach (var c in x.components.ToArray()) if (c is MonoBehaviour b && b.live) { b.live = false; Messages.Send(b, "OnDisable"); }
+            foreach (var x in tree) foreach (var c in x.components.ToArray()) if (c is MonoBehaviour b && b.awoken) Messages.Send(b, "OnDestroy");
+            g.transform.parentT?.children.Remove(g.transform);
+            g.transform.parentT = null;
+            foreach (var x in tree) Kill(x);
         }
 
         static void Kill(GameObject g)
@@ -229,12 +210,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in objects.ToArray())
-            {
-                foreach (var c in g.components) { c.OnDetach(); c.destroyed = true; }
-                g.destroyed = true;
-            }
-            objects.Clear();
+            foreach (var g in objects.ToArray()) Kill(g);
             behaviours.Clear();
             starts.Clear();
             destroys.Clear();

@@ -23,18 +23,17 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Instantiate(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Instantiate(original, parent, position, rotation);
 
-        internal virtual Object CloneAsset()
+        internal Object CloneAsset()
         {
             var o = (Object)MemberwiseClone();
             o.id = ++nextId;
             return o;
         }
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(GameObject obj)
         {
-            if (Alive(obj)) EngineHost.destroys.Add(new KeyValuePair<Object, double>(obj, EngineHost.time + t));
+            if (Alive(obj)) EngineHost.destroys.Add(obj);
         }
     }
 
@@ -157,16 +156,6 @@ namespace UnityEngine
             foreach (var ch in g.m_Transform.children) if (Collect(ch.go, inactive, l, first)) return true;
             return false;
         }
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = m_Transform; t != null; t = t.parentT)
-                if (includeInactive || t.go.activeInHierarchy)
-                {
-                    var c = t.go.GetComponent<T>();
-                    if (c != null) return c;
-                }
-            return default(T);
-        }
 
         public void SendMessage(string methodName, object value = null) => Send(methodName, value, true);
         internal bool Send(string methodName, object value, bool require)
@@ -199,22 +188,7 @@ namespace UnityEngine
         }
         internal List<GameObject> Tree() { var l = new List<GameObject>(); Collect(this, true, l); return l; }
 
-        public static GameObject Find(string name)
-        {
-            bool rooted = name.StartsWith("/");
-            var parts = name.TrimStart('/').Split('/');
-            foreach (var g in EngineHost.objects)
-            {
-                if (g.name != parts[parts.Length - 1] || !g.activeInHierarchy) continue;
-                var t = g.m_Transform;
-                int i = parts.Length - 2;
-                for (; i >= 0 && t.parentT != null && t.parentT.go.name == parts[i]; i--) t = t.parentT;
-                if (i < 0 && (!rooted || t.parentT == null)) return g;
-            }
-            return null;
-        }
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject FindWithTag(string tag) => EngineHost.objects.Find(g => g.tag == tag && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -227,11 +201,9 @@ namespace UnityEngine
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
-        public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
         public void BroadcastMessage(string methodName, object value = null) => go.BroadcastMessage(methodName, value);
         internal virtual void OnAttach() { }

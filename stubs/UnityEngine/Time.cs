@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float deltaTime => EngineHost.deltaTime;
         public static float unscaledDeltaTime => EngineHost.unscaledDeltaTime;
         public static float time => (float)EngineHost.time;
-        public static float unscaledTime => (float)EngineHost.unscaledTime;
         public static float realtimeSinceStartup => (float)EngineHost.unscaledTime;
         public static float timeScale { get => EngineHost.timeScale; set => EngineHost.timeScale = value; }
     }
@@ -26,8 +25,6 @@ namespace UnityEngine
         {
             foreach (var e in all) if (e.target == b && (name == null || e.name == name)) e.dead = true;
         }
-
-        internal static bool Pending(MonoBehaviour b, string name) => all.Exists(e => !e.dead && e.target == b && e.name == name);
 
         static void Next(Entry e) => e.due = e.rate > 0 ? e.due + e.rate : EngineHost.time + 1e-9;
 
@@ -63,21 +60,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal static readonly List<Coroutine> all = new List<Coroutine>();
         internal IEnumerator routine;
         internal MonoBehaviour owner;
         internal bool done;
-        object wait;
         int frame;
         double until;
 
@@ -103,27 +91,13 @@ namespace UnityEngine
             catch (System.Exception e) { Debug.Exception(e); }
             if (done) return;
             if (!more) { Stop(); return; }
-            wait = routine.Current;
             frame = EngineHost.frameCount;
-            if (wait is WaitForSeconds w) until = EngineHost.time + w.seconds;
-            else if (wait is WaitForSecondsRealtime r) until = EngineHost.unscaledTime + r.seconds;
-            else if (wait is IEnumerator nested) wait = Start(owner, nested);
+            until = routine.Current is WaitForSeconds w ? EngineHost.time + w.seconds : 0;
         }
 
-        bool Ready(bool endOfFrame)
+        internal static void Run()
         {
-            if (done || (wait is WaitForEndOfFrame) != endOfFrame) return false;
-            if (endOfFrame) return true;
-            if (EngineHost.frameCount <= frame) return false;
-            if (wait is WaitForSeconds) return EngineHost.time >= until;
-            if (wait is WaitForSecondsRealtime) return EngineHost.unscaledTime >= until;
-            if (wait is Coroutine c) return c.done;
-            return true;
-        }
-
-        internal static void Run(bool endOfFrame)
-        {
-            foreach (var c in all.ToArray()) if (c.Ready(endOfFrame)) c.Step();
+            foreach (var c in all.ToArray()) if (!c.done && EngineHost.frameCount > c.frame && EngineHost.time >= c.until) c.Step();
             all.RemoveAll(c => c.done);
         }
     }
