@@ -9,9 +9,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -23,7 +20,6 @@ namespace UnityEngine.Events
             persistent.Add(new Call { target = target, method = methodName, argument = argument });
         public int GetPersistentEventCount() => persistent.Count;
         public string GetPersistentMethodName(int index) => persistent[index].method;
-        public Object GetPersistentTarget(int index) => persistent[index].target;
         public object GetPersistentArgument(int index) => persistent[index].argument;
 
         internal UnityEventBase Clone(Dictionary<Object, Object> map)
@@ -34,7 +30,7 @@ namespace UnityEngine.Events
             return e;
         }
 
-        protected void InvokePersistent(bool dynamic, object eventArg)
+        protected void InvokePersistent()
         {
             foreach (var c in persistent.ToArray())
             {
@@ -44,12 +40,12 @@ namespace UnityEngine.Events
                 {
                     if (m.Name != c.method) continue;
                     int n = m.GetParameters().Length;
-                    if (n == (c.argument != null || dynamic ? 1 : 0)) { best = m; break; }
+                    if (n == (c.argument != null ? 1 : 0)) { best = m; break; }
                     if (n < 2 && best == null) best = m;
                 }
                 if (best == null) { Debug.LogError("Method " + c.method + " not found on " + c.target); continue; }
                 var ps = best.GetParameters();
-                try { best.Invoke(c.target, ps.Length == 0 ? null : new[] { Convert(c.argument ?? eventArg, ps[0].ParameterType) }); }
+                try { best.Invoke(c.target, ps.Length == 0 ? null : new[] { Convert(c.argument, ps[0].ParameterType) }); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
         }
@@ -67,11 +63,9 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke()
         {
-            InvokePersistent(false, null);
+            InvokePersistent();
             foreach (var c in calls.ToArray()) c();
         }
     }
@@ -81,11 +75,8 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0)
         {
-            InvokePersistent(true, arg0);
             foreach (var c in calls.ToArray()) c(arg0);
         }
     }

@@ -3,19 +3,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public int fingerId;
-        public Vector2 position, deltaPosition;
-        public TouchPhase phase;
     }
 
     public static class Input
     {
         static bool held, downPending, upPending, down, up, frameHeld;
-        static Vector3 pos, framePos, lastPos;
+        static Vector3 pos, framePos;
 
         public static Vector3 mousePosition => framePos;
         public static bool GetMouseButton(int button) => button == 0 && frameHeld;
@@ -25,8 +21,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
-            var phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : framePos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { position = framePos, deltaPosition = down ? Vector2.zero : (Vector2)(framePos - lastPos), phase = phase };
+            return new Touch();
         }
 
         internal static void Set(float x, float y)
@@ -41,9 +36,8 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            lastPos = framePos;
             down = up = false;
-            if (downPending) { downPending = false; down = true; lastPos = pos; }
+            if (downPending) { downPending = false; down = true; }
             else if (upPending) { upPending = false; up = true; }
             frameHeld = down || (held && !upPending);
             framePos = pos;
@@ -60,7 +54,7 @@ namespace UnityEngine
         internal static void Clear()
         {
             held = downPending = upPending = down = up = frameHeld = false;
-            pos = framePos = lastPos = Vector3.zero;
+            pos = framePos = Vector3.zero;
         }
     }
 
@@ -74,7 +68,6 @@ namespace UnityEngine
     {
         static readonly List<Camera> all = new List<Camera>();
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public float aspect => (float)Screen.width / Screen.height;
         internal override void OnAttach() => all.Add(this);
         internal override void OnDetach() => all.Remove(this);

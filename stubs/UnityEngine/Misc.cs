@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Debug, Application, SystemInfo, WWW, attributes and scene loading (headless).
+// Stand-in for the Unity engine's Debug, Application, SystemInfo, WWW, attributes and SceneManagement (headless).
 using System;
 
 namespace UnityEngine
@@ -7,9 +7,7 @@ namespace UnityEngine
     {
         static void Print(string line) { if (EngineHost.LogEnabled) Console.WriteLine(line); }
         public static void Log(object message) => Print(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Print("Warning: " + message);
         public static void LogError(object message) => Print("Error: " + message);
-        public static void LogFormat(string format, params object[] args) => Print(string.Format(format, args));
         internal static void Exception(Exception e) => Print("Error: " + e);
     }
 
@@ -41,7 +39,6 @@ namespace UnityEngine
         public WWW(string url) { }
         public bool isDone => true;
         public string error => "no network";
-        public string text => "";
         public Texture2D texture => null;
         public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
     }
@@ -60,20 +57,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName)
-        {
-            Debug.Log("LoadScene: " + sceneName);
-            EngineHost.SceneLoader?.Invoke(sceneName);
-        }
-    }
-}
-
-namespace UnityEngine
-{
-    public static partial class EngineHost
-    {
-        public static Action<string> SceneLoader;
-    }
+    // The game names only the namespace (a using line).
+    public static class SceneManager { }
 }

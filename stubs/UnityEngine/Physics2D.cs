@@ -10,8 +10,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1;
-        public bool isKinematic;
-        public bool simulated = true;
         internal override void OnAttach() => all.Add(this);
         internal override void OnDetach() => all.Remove(this);
     }
@@ -19,8 +17,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         internal static readonly List<Collider2D> all = new List<Collider2D>();
-        public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2 Size => Vector2.zero;
         internal override void OnAttach() => all.Add(this);
         internal override void OnDetach() => all.Remove(this);
@@ -28,10 +24,9 @@ namespace UnityEngine
         internal void Box(out Vector2 min, out Vector2 max)
         {
             Vector3 s = transform.lossyScale, p = transform.position;
-            Vector2 size = Size, c = new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y);
-            Vector2 h = new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
-            min = c - h;
-            max = c + h;
+            Vector2 size = Size, h = new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
+            min = (Vector2)p - h;
+            max = (Vector2)p + h;
         }
     }
 
@@ -45,23 +40,20 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     [Serializable]
     public struct LayerMask
     {
         [SerializeField] int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int v) => new LayerMask { m_Mask = v };
     }
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<long> pairs = new HashSet<long>();
 
         internal static void Clear()
@@ -75,8 +67,8 @@ namespace UnityEngine
         {
             foreach (var rb in Rigidbody2D.all.ToArray())
             {
-                if (!rb.simulated || !rb.gameObject.activeInHierarchy) continue;
-                if (!rb.isKinematic) rb.velocity += gravity * rb.gravityScale * dt;
+                if (!rb.gameObject.activeInHierarchy) continue;
+                rb.velocity += gravity * rb.gravityScale * dt;
                 var t = rb.transform;
                 t.position += (Vector3)(rb.velocity * dt);
                 if (rb.angularVelocity != 0) t.rotation = Quaternion.AngleAxis(rb.angularVelocity * dt, Vector3.forward) * t.rotation;
@@ -120,9 +112,10 @@ namespace UnityEngine
 
         static bool Hits(Collider2D c, int layerMask) => c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0;
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -5)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            var hit = new RaycastHit2D { distance = float.MaxValue };
+            var hit = default(RaycastHit2D);
+            float best = float.MaxValue;
             Vector2 d = direction.normalized;
             foreach (var c in Collider2D.all)
             {
@@ -130,9 +123,9 @@ namespace UnityEngine
                 c.Box(out var min, out var max);
                 float enter = 0, exit = float.MaxValue;
                 if (!Slab(origin.x, d.x, min.x, max.x, ref enter, ref exit) || !Slab(origin.y, d.y, min.y, max.y, ref enter, ref exit)) continue;
-                if (enter <= distance && enter < hit.distance) hit = new RaycastHit2D { collider = c, distance = enter, point = origin + d * enter };
+                if (enter <= distance && enter < best) { best = enter; hit = new RaycastHit2D { collider = c, point = origin + d * enter }; }
             }
-            return hit.collider != null ? hit : default(RaycastHit2D);
+            return hit;
         }
 
         static bool Slab(float o, float d, float min, float max, ref float enter, ref float exit)
@@ -144,9 +137,10 @@ namespace UnityEngine
             return enter <= exit;
         }
 
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance = Mathf.Infinity, int layerMask = -5)
+        public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
         {
-            var hit = new RaycastHit2D { distance = float.MaxValue };
+            var hit = default(RaycastHit2D);
+            float best = float.MaxValue;
             Vector3 o = ray.origin;
             foreach (var c in Collider2D.all)
             {
@@ -154,9 +148,9 @@ namespace UnityEngine
                 c.Box(out var min, out var max);
                 if (o.x < min.x || o.x > max.x || o.y < min.y || o.y > max.y) continue;
                 float z = c.transform.position.z - o.z;
-                if (z >= 0 && z <= distance && z < hit.distance) hit = new RaycastHit2D { collider = c, distance = z, point = new Vector2(o.x, o.y) };
+                if (z >= 0 && z <= distance && z < best) { best = z; hit = new RaycastHit2D { collider = c }; }
             }
-            return hit.collider != null ? hit : default(RaycastHit2D);
+            return hit;
         }
     }
 }
