@@ -11,7 +11,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
         static Store store;
@@ -30,18 +29,9 @@ namespace UnityEngine
 
         internal static void Forget() => store = null;
 
-        static T Get<T>(Dictionary<string, T> d, string key, T def) => d.TryGetValue(key, out var v) ? v : def;
-        static void Set<T>(Dictionary<string, T> d, string key, T value) { DeleteKey(key); d[key] = value; }
-
-        public static int GetInt(string key, int defaultValue = 0) => Get(S.ints, key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0) => Get(S.floats, key, defaultValue);
-        public static string GetString(string key, string defaultValue = "") => Get(S.strings, key, defaultValue);
-        public static void SetInt(string key, int value) => Set(S.ints, key, value);
-        public static void SetFloat(string key, float value) => Set(S.floats, key, value);
-        public static void SetString(string key, string value) => Set(S.strings, key, value);
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
-        public static void DeleteAll() => store = new Store();
+        public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
+        public static void SetString(string key, string value) { S.ints.Remove(key); S.strings[key] = value; }
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));

@@ -37,21 +37,13 @@ namespace UnityEngine
             for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color32(data[8 + i * 4], data[9 + i * 4], data[10 + i * 4], data[11 + i * 4]);
             return true;
         }
-        internal override Object CloneAsset()
-        {
-            var t = (Texture2D)base.CloneAsset();
-            t.pixels = (Color32[])pixels.Clone();
-            return t;
-        }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
         internal static Sprite Placeholder(string name)
         {
             var s = Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
@@ -62,34 +54,29 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
-        public Vector2 mainTextureOffset;
-        public void SetTextureOffset(string name, Vector2 value) { if (name == "_MainTex") mainTextureOffset = value; }
+        public void SetTextureOffset(string name, Vector2 value) { }
         public void SetFloat(string name, float value) { }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public Material sharedMaterial;
+        Material shared;
         [NonSerialized] Material own;
         public Material material
         {
             get
             {
-                if (own == null) { own = sharedMaterial != null ? Instantiate(sharedMaterial) : new Material(); sharedMaterial = own; }
+                if (own == null) { own = shared != null ? Instantiate(shared) : new Material(); shared = own; }
                 return own;
             }
-            set { own = sharedMaterial = value; }
+            set { own = shared = value; }
         }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX;
     }
 
     public class LineRenderer : Renderer
@@ -114,7 +101,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public sealed class AudioClip : Object { }
@@ -123,7 +109,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool mute, loop;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -134,28 +120,15 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        Vector3 shapeScale = Vector3.one;
-        Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public ShapeModule shape => new ShapeModule { ps = this };
-        public MainModule main => new MainModule { ps = this };
+        public void Play() { }
+        public ShapeModule shape => default(ShapeModule);
+        public MainModule main => default(MainModule);
 
-        public struct ShapeModule
-        {
-            internal ParticleSystem ps;
-            public Vector3 scale { get => ps.shapeScale; set => ps.shapeScale = value; }
-        }
-        public struct MainModule
-        {
-            internal ParticleSystem ps;
-            public MinMaxGradient startColor { get => new MinMaxGradient(ps.startColor); set => ps.startColor = value.color; }
-        }
+        public struct ShapeModule { public Vector3 scale; }
+        public struct MainModule { public MinMaxGradient startColor; }
         public struct MinMaxGradient
         {
-            public Color color;
-            public MinMaxGradient(Color color) { this.color = color; }
+            public MinMaxGradient(Color color) { }
         }
     }
 }

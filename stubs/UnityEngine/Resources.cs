@@ -9,9 +9,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes, string name) { data = bytes; this.name = name; }
-        public byte[] bytes => data;
         public string text
         {
             get

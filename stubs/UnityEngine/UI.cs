@@ -19,10 +19,8 @@ namespace UnityEngine.EventSystems
                 if (!Alive(s_Current)) s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
                 return s_Current;
             }
-            set => s_Current = value;
         }
         void OnEnable() => s_Current = this;
-        public bool IsPointerOverGameObject() => false;
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 }
@@ -48,7 +46,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -65,12 +62,7 @@ namespace UnityEngine.UI
     public class Selectable : EventSystems.UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image
-        {
-            get => targetGraphic as Image ?? GetComponent<Image>();
-            set => targetGraphic = value;
-        }
+        public Image image => GetComponent<Image>();
     }
 
     public class Button : Selectable
