@@ -11,16 +11,8 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        static EventSystem s_Current;
-        public static EventSystem current
-        {
-            get
-            {
-                if (!Alive(s_Current)) s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
-                return s_Current;
-            }
-        }
-        void OnEnable() => s_Current = this;
+        public static EventSystem current { get; private set; }
+        void OnEnable() => current = this;
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 }
