@@ -102,12 +102,7 @@ namespace UnityEngine
 
         static void Trigger(Collider2D to, Collider2D other)
         {
-            if (!to.isActiveAndEnabled || !other.isActiveAndEnabled) return;
-            foreach (var c in to.gameObject.components.ToArray())
-            {
-                var m = c is MonoBehaviour && !c.destroyed ? Messages.Find(c.GetType(), "OnTriggerEnter2D", true) : null;
-                if (m != null) Messages.Call(c, m, other);
-            }
+            if (to.isActiveAndEnabled && other.isActiveAndEnabled) to.gameObject.Send("OnTriggerEnter2D", other, false);
         }
 
         static bool Hits(Collider2D c, int layerMask) => c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0;
