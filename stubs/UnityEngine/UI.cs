@@ -53,7 +53,6 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        public bool interactable = true;
         public Image image => GetComponent<Image>();
     }
 
@@ -116,7 +115,7 @@ namespace UnityEngine
             Selectable s = button;
             if (s == null) s = go.GetComponent<Toggle>();
             if (s == null) return "no Button or Toggle: " + path;
-            if (!s.enabled || !s.interactable) return "not interactable: " + path;
+            if (!s.enabled) return "not interactable: " + path;
             try
             {
                 if (button == null) { var toggle = (Toggle)s; toggle.isOn = !toggle.isOn; return null; }
