@@ -56,12 +56,7 @@ namespace UnityEngine
         static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<long> pairs = new HashSet<long>();
 
-        internal static void Clear()
-        {
-            Rigidbody2D.all.Clear();
-            Collider2D.all.Clear();
-            pairs.Clear();
-        }
+        internal static void Clear() => pairs.Clear();
 
         internal static void Step(float dt)
         {
