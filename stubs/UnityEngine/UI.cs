@@ -11,18 +11,8 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        static EventSystem s_Current;
-        public static EventSystem current
-        {
-            get
-            {
-                if (!Alive(s_Current)) s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
-                return s_Current;
-            }
-            set => s_Current = value;
-        }
-        void OnEnable() => s_Current = this;
-        public bool IsPointerOverGameObject() => false;
+        public static EventSystem current { get; private set; }
+        void OnEnable() => current = this;
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 }
@@ -48,7 +38,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -64,13 +53,7 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image
-        {
-            get => targetGraphic as Image ?? GetComponent<Image>();
-            set => targetGraphic = value;
-        }
+        public Image image => GetComponent<Image>();
     }
 
     public class Button : Selectable
@@ -132,7 +115,7 @@ namespace UnityEngine
             Selectable s = button;
             if (s == null) s = go.GetComponent<Toggle>();
             if (s == null) return "no Button or Toggle: " + path;
-            if (!s.enabled || !s.interactable) return "not interactable: " + path;
+            if (!s.enabled) return "not interactable: " + path;
             try
             {
                 if (button == null) { var toggle = (Toggle)s; toggle.isOn = !toggle.isOn; return null; }
