@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Resources and TextAsset (reads the .json files of Resources/ beside the built game).
+// Stand-in for the Unity engine's Resources and TextAsset (reads the .json and .txt files of Resources/ beside the built game).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +31,7 @@ namespace UnityEngine
             var dir = Path.Combine(Root, path);
             var list = new List<Object>();
             if (!Directory.Exists(dir)) return list.ToArray();
-            var files = Directory.GetFiles(dir, "*.json");
+            var files = Array.FindAll(Directory.GetFiles(dir), f => f.EndsWith(".json") || f.EndsWith(".txt"));
             Array.Sort(files, StringComparer.Ordinal);
             foreach (var f in files) list.Add(new TextAsset(File.ReadAllText(f), Path.GetFileNameWithoutExtension(f)));
             return list.ToArray();
@@ -40,6 +40,7 @@ namespace UnityEngine
         static TextAsset Text(string path)
         {
             var f = Path.Combine(Root, path + ".json");
+            if (!File.Exists(f)) f = Path.ChangeExtension(f, ".txt");
             return File.Exists(f) ? new TextAsset(File.ReadAllText(f), Path.GetFileName(path)) : null;
         }
     }
