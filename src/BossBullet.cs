@@ -184,6 +184,7 @@ public class BossBullet : MonoBehaviour
 		StopAllCoroutines();
 		CancelInvoke();
 		mRigidbody2D.velocity = Vector2.zero;
+		mRigidbody2D.angularVelocity = 0f;
 		PoolManager.Clear(this);
 	}
 

@@ -182,8 +182,8 @@ public class BossController : MonoBehaviour
 			dropBonusDuration = 5;
 			List<int> unlockedList = BonusController.GetUnlockedShips();
 			int typeBullCurrentOfPlayer = PlayerController.Instance.typeBull;
-			// Removes the player's current ship from the choices. If no other ship is unlocked the
-			// list is empty and the random index is out of range.
+			// Removes the player's current ship from the choices. The first three ships always count
+			// as unlocked, so at least two remain.
 			unlockedList[typeBullCurrentOfPlayer] = 0;
 			List<int> listAvailableShipIndex = new List<int>();
 			for (int i = 0; i < unlockedList.Count; i++)

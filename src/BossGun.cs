@@ -254,15 +254,16 @@ public class BossGun : MonoBehaviour
             }
         }
         // The next wave starts before homing is applied, so the one-second homing delay overlaps
-        // the next pattern.
+        // the next pattern; this ring's bullets are kept aside for it.
+        List<BossBullet> ringBullets = new List<BossBullet>(listBullet);
         OnShotWaveEnd();
 
         if (isHoming)
         {
             yield return new WaitForSeconds(1);
-            for (int i = 0; i < listBullet.Count; i++)
+            for (int i = 0; i < ringBullets.Count; i++)
             {
-                listBullet[i].SetHoming();
+                ringBullets[i].SetHoming();
             }
         }
     }
@@ -311,6 +312,7 @@ public class BossGun : MonoBehaviour
             _bulletInWay--;
         }
 
+        List<BossBullet> burstBullets = new List<BossBullet>(listBullet);
         OnShotWaveEnd();
 
         if (isHoming)
@@ -318,9 +320,9 @@ public class BossGun : MonoBehaviour
             // Homing starts after 7 / (speed / 2) seconds, e.g. 3.5 s at speed 4, and only after
             // the whole burst has been fired.
             yield return new WaitForSeconds(7 / (speed / 2));
-            for (int i = 0; i < listBullet.Count; i++)
+            for (int i = 0; i < burstBullets.Count; i++)
             {
-                listBullet[i].SetHoming();
+                burstBullets[i].SetHoming();
             }
         }
 
@@ -555,8 +557,10 @@ public class BossGun : MonoBehaviour
 
                     bullet.SetBullet(bossId, randomSpeed, 0);
 
-                    // Homing is scheduled here whatever the isHoming argument says.
-                    bullet.Invoke("SetHoming", 2);
+                    if (isHoming)
+                    {
+                        bullet.Invoke("SetHoming", 2);
+                    }
                 }
 
                 yield return new WaitForSeconds(randomShotDelay);

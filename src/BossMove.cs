@@ -59,12 +59,12 @@ public class BossMove : MonoBehaviour {
 
     void NewMove()
     {
-        // Picks a new point different from the last one. With fewer than two points this loop
-        // never ends. BeforePoint starts at 0, so the first pick is never point 0.
+        // Picks a new point different from the last one; a single point is taken again.
+        // BeforePoint starts at 0, so with more points the first pick is never point 0.
         do
         {
             CurrrentPoint = UnityEngine.Random.Range(0, CountPoint);
-        } while (CurrrentPoint == BeforePoint);
+        } while (CurrrentPoint == BeforePoint && CountPoint > 1);
      
         BeforePoint = CurrrentPoint;
        

@@ -111,7 +111,7 @@ public class Enemy : MonoBehaviour
         checkTake = false;
         if (eObj.moveToChar)
         {
-            isFire = true;
+            this.isFire = true;
             // The lower bound reads eObj.delayStartFire while the upper one reads the field set
             // just above.
             randomTimeShot = UnityEngine.Random.Range(-(eObj.delayStartFire / 2f), delayStartFire / 2f);
@@ -126,7 +126,7 @@ public class Enemy : MonoBehaviour
         // offset of 0.3 becomes 1.7, so the sum is 2.
         if (timeLoop + randomTimeShot <= 2 && randomTimeShot != 0)
         {
-            timeLoop = 2 - randomTimeShot;
+            this.timeLoop = 2 - randomTimeShot;
         }
 
         if (type == 10)

@@ -24,6 +24,7 @@ public class EnemyBullet : MonoBehaviour
 
     public void Move(float speed)
     {
+        this.speed = speed;
         GetComponent<SpriteRenderer>().sprite = sprites[UnityEngine.Random.Range(0, sprites.Length)];
     }
 

@@ -286,9 +286,7 @@ public class EnemyFly : MonoBehaviour
     void OnDisable()
     {
         StopMove();
-        // DOTween.Kill(false) is called with a bool argument, so it may kill tweens beyond the
-        // ones on this enemy.
-        DOTween.Kill(false);
+        mTransform.DOKill();
         CancelInvoke();
     }
 }

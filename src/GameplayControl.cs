@@ -284,12 +284,11 @@ public class GameplayControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Resets waveCount to 1. StartWave here is an iterator and is not passed to StartCoroutine, so
-	/// none of its body runs.
+	/// Resets waveCount to 1 and plays that wave of the level.
 	/// </summary>
 	public void StartLevel(int level){
 		waveCount = 1;
-		StartWave (level, waveCount);
+		StartCoroutine (StartWave (level, waveCount));
 	}
 
 	/// <summary>
@@ -333,7 +332,7 @@ public class GameplayControl : MonoBehaviour {
             // Waves not preloaded at start, from 50 on, are picked and loaded here with the same
             // four-per-wave rule. This needs listLevelDefine to reach waveCount * 4 entries.
             if (waveCount % 10 != 0) {
-                if (waveCount < listEndlessId.Count) {
+                if (waveCount <= listEndlessId.Count) {
                 int WAVE_ID = listEndlessId[waveCount - 1];
                 LevelDefine.LevelDefineItem levelDefine = GameManager.levelDefine.listLevelDefine[WAVE_ID];
                 StartCoroutine(StartWave(levelDefine.level, levelDefine.wave));

@@ -90,11 +90,12 @@ public class GameplayPopupControl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every call schedules another hide, so an earlier pending hide can close a newer name early.
+    /// Every call drops the pending hide and schedules its own, so each name shows for 2 s.
     /// </summary>
     public void ShowWaveName(string name) {
         tWaveName.text = name;
         tWaveName.gameObject.SetActive(true);
+        CancelInvoke("HideWaveName");
         Invoke("HideWaveName", 2f);
     }
 

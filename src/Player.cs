@@ -130,21 +130,22 @@ public class Player : MonoBehaviour
         if (type != 7) { if (shieldShip8.activeInHierarchy) { DeactiveShield(); } }
 
         Debug.Log("Max Power : " + playerCtrl.maxPower);
-        // The level is clamped to the new ship's maxPower. It is raised back to realLevelBull when
-        // that is still below the cap.
+        // The level is clamped to the new ship's maxPower. It is raised back toward realLevelBull,
+        // up to the cap, when it is below both.
         if (playerCtrl.levelBull > playerCtrl.maxPower) { playerCtrl.levelBull = playerCtrl.maxPower; }
-        else if (playerCtrl.levelBull < playerCtrl.maxPower && playerCtrl.levelBull < playerCtrl.realLevelBull) { playerCtrl.levelBull = playerCtrl.realLevelBull; }
+        else if (playerCtrl.levelBull < playerCtrl.maxPower && playerCtrl.levelBull < playerCtrl.realLevelBull) { playerCtrl.levelBull = Mathf.Min(playerCtrl.realLevelBull, playerCtrl.maxPower); }
     }
 
     public void ActiveShield(ShieldType type)
     {
-        // Switching to a different shield type first stops the running countdown and hides the
-        // current shield, so two timed shields never run at once. Re-activating the same type
-        // skips this, and a new countdown starts alongside the old one.
-        if (type != currentShieldType) { if (deactiveShieldCrt != null) { StopCoroutine(deactiveShieldCrt); tShieldPercent.gameObject.SetActive(false); } DeactiveShield(); }
-        // While checkActive is set, a SHIP8 request does nothing. Check() clears the flag 14 to 21
-        // seconds later, because Random.Range with ints excludes the upper bound.
+        // While checkActive is set, a SHIP8 request does nothing and the current shield stays.
+        // Check() clears the flag 14 to 21 seconds later, because Random.Range with ints excludes
+        // the upper bound.
         if (type == ShieldType.SHIP8 && checkActive) { return; }
+        // A new shield first stops the running countdown, so two countdowns never run at once;
+        // switching to a different shield type also hides the current shield.
+        if (deactiveShieldCrt != null) { StopCoroutine(deactiveShieldCrt); tShieldPercent.gameObject.SetActive(false); }
+        if (type != currentShieldType) { DeactiveShield(); }
         currentShieldType = type;
         switch (type)
         {

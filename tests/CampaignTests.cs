@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -166,6 +167,44 @@ public class CampaignTests
     }
 
     [Fact]
+    public void APickedShipKeepsTheBulletLevelWithinItsOwnLimit()
+    {
+        OpenLevel(1, 1);
+        GameManager.GetShipSaveInfo(0, 0).levelLimit = new SafeInt(10);
+        GameManager.GetShipSaveInfo(1, 0).levelLimit = new SafeInt(3);
+        GameManager.GetShipSaveInfo(2, 0).levelLimit = new SafeInt(6);
+        Play(0);
+        TestScene.Wait(2.2f);
+        Player.Instance.LevelBullUp(10);
+        foreach (int type in new[] { 1, 2 })
+        {
+            PoolManager.Spawn<BonusController>("BonusController", Player.Instance.transform.position + Vector3.up, Quaternion.identity).SetType(type);
+            TestScene.Wait(0.8f);
+        }
+        Assert.True(PlayerController.Instance.typeBull == 2 && PlayerController.Instance.levelBull == 6);
+    }
+
+    [Fact]
+    public void AnEnemyThatChasesTheShipFiresEveryTwoSecondsAtMost()
+    {
+        OpenLevel(6, 6);
+        Play(2);
+        // wave 3 of level 6: enemies that chase the ship, with no fire of their own in the data
+        List<EnemyObject> wave = GameManager.EnemyDataDict[6][3];
+        wave.RemoveRange(1, wave.Count - 1);
+        wave[0].hp = 100000;
+        wave[0].delayStartFire = 2f;
+        wave[0].timeLoop = 0.5f;
+        Func<int> shots = () => PoolManager.GetGroup(true, "EnemyBullet_Active_Group").transform.childCount;
+        for (float t = 0f; t < 10f && shots() == 0; t += EngineHost.FrameLength) EngineHost.Frame();
+        Assert.Equal(1, shots());
+        TestScene.Wait(1.8f);
+        Assert.Equal(1, shots());
+        TestScene.Wait(0.5f);
+        Assert.Equal(2, shots());
+    }
+
+    [Fact]
     public void ShipsFourAndEightBurnWhatTheirLaserPointsAt()
     {
         OpenLevel(1, 1);
@@ -201,6 +240,59 @@ public class CampaignTests
         Assert.Equal(GameState.WIN, GameManager.gameState);
         TestScene.Wait(4.5f);
         Has(Win + "tBossKillRow/tBossKill: 2200");
+    }
+
+    static HashSet<BossBullet> BossBullets() => new HashSet<BossBullet>(PoolManager.GetGroup(true, "BossBullet_Active_Group").GetComponentsInChildren<BossBullet>());
+
+    // a homing bullet turns from flying back along its up axis to flying along it
+    static bool Homed(BossBullet b) => Vector3.Dot(b.mRigidbody2D.velocity, b.transform.up) > 0f;
+
+    [Fact]
+    public void BossPatternsHomeTheirOwnBulletsOnlyAndABossWithOnePathPointHoldsThere()
+    {
+        OpenLevel(8, 8);
+        GameObject boss = GameDefine.instance.listBossPrefap[1];
+        boss.GetComponent<BossGun>().listShotModule = new List<BossShotModule>
+        {
+            new BossShotModule { shotType = BossShotType.CIRCLE_HOLE_HOMING, delayStartShot = 0.5f, bulletCount = 12, bulletSpeed = 4 },
+            new BossShotModule { shotType = BossShotType.NWAY, delayStartShot = 0.5f, delayShot = 0.2f, wayCount = 3, bulletInWayCount = 1, bulletSpeed = 4, isHoming = true },
+            new BossShotModule { shotType = BossShotType.RANDOM_360, delayStartShot = 0.5f, delayShot = 0.05f, bulletCount = 5 },
+        };
+        Transform point = new GameObject("BossPoint").transform;
+        point.position = new Vector3(1f, 3f, 0f);
+        boss.GetComponent<BossMove>().NewBossMove = true;
+        boss.GetComponent<BossMove>().listtranform = new List<Transform> { point };
+        GameplayControl g = Play();
+        while (g.mainBoss == null) EngineHost.Frame();
+        Player.Instance.ActiveShield(Player.ShieldType.ITEM);
+
+        // the ring at 2.5 s homes a second later, after the n-way burst at 3 s has taken the list
+        TestScene.Wait(2.6f);
+        HashSet<BossBullet> ring = BossBullets();
+        TestScene.Wait(0.5f);
+        HashSet<BossBullet> burst = BossBullets();
+        burst.ExceptWith(ring);
+        TestScene.Wait(0.5f);
+        Assert.True(ring.Count == 11 && burst.Count == 3);
+        Assert.All(ring, b => Assert.True(Homed(b)));
+        Assert.All(burst, b => Assert.False(Homed(b)));
+
+        // the random shots from 3.7 s do not home; the burst homes at 6.7 s, after two more rings
+        TestScene.Wait(0.4f);
+        HashSet<BossBullet> random = BossBullets();
+        random.ExceptWith(ring);
+        random.ExceptWith(burst);
+        Dictionary<BossBullet, Vector2> fired = new Dictionary<BossBullet, Vector2>();
+        foreach (BossBullet b in random) fired[b] = b.mRigidbody2D.velocity;
+        TestScene.Wait(2.3f);
+        Assert.Equal(5, fired.Count);
+        Assert.All(random, b => Assert.Equal(fired[b], b.mRigidbody2D.velocity));
+        TestScene.Wait(0.5f);
+        Assert.All(burst, b => Assert.True(Homed(b)));
+
+        // entered at 5 s, the boss goes on to its one point and stays
+        TestScene.Wait(0.5f);
+        Assert.Equal(0f, Vector3.Distance(point.position, g.mainBoss.transform.position), 2);
     }
 
     [Fact]
