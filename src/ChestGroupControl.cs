@@ -228,7 +228,7 @@ public class ChestGroupControl : MonoBehaviour
 
 	public void OpenNormal()
 	{
-		if (GameManager.dataSave.chestNormalCount.GetValue() > 0)
+		if (GameManager.dataSave.chestNormalCount.GetValue() > 0 && GameManager.dataSave.canOpenNormalChest)
 		{
 			GameManager.dataSave.chestNormalCount -= new SafeInt(1);
 			// The lock is set and the timer restarted before rewards, so opening again waits a
@@ -244,7 +244,7 @@ public class ChestGroupControl : MonoBehaviour
 
 	public void OpenEpic()
 	{
-		if (GameManager.dataSave.chestEpicCount.GetValue() > 0)
+		if (GameManager.dataSave.chestEpicCount.GetValue() > 0 && GameManager.dataSave.canOpenEpicChest)
 		{
 			GameManager.dataSave.chestEpicCount -= new SafeInt(1);
 			GameManager.dataSave.canOpenEpicChest = false;

@@ -216,6 +216,8 @@ public class SpinControl : MonoBehaviour
 			DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_ROLL_SPIN_2_TIMES, 1);
 			AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_roll_lucky).completedValue++;
 			this.Init();
+			// No new spin starts until this one ends and Init runs again (or the panel reopens).
+			this.canSpin = false;
 			base.StartCoroutine(this.SpinCoroutine(num));
 		}
 	}
@@ -297,6 +299,7 @@ public class SpinControl : MonoBehaviour
 		GameManager.CreateRewardEffect((nearest.item.quantity <= 5) ? nearest.item.quantity : 5, nearest.img.transform.position, nearest.iItemIcon.sprite, nearest.item.quantity, true);
 		GameManager.UpdateSaveItem(nearest.item.type, nearest.item.quantity);
 		GameManager.SaveData();
+		this.Init();
 		yield break;
 	}
 }

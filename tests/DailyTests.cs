@@ -242,4 +242,31 @@ public class DailyTests
         Assert.True(Save.canOpenNormalChest);
         Assert.False(Shown(Chest + "iBgTimeCountNormal"));
     }
+
+    [Fact]
+    public void AChestOpenedDuringItsCountdownStaysShutAndASecondSpinTapWaitsForTheWheel()
+    {
+        TestScene.Start();
+        Save.chestNormalCount = new SafeInt(2);
+        Save.chestEpicCount = new SafeInt(2);
+        TestScene.Tap("Game/Menu/bSpin", "ShowSpin");
+        TestScene.Tap(Chest + "bOpenNormal", "OpenNormal");
+        TestScene.Tap(Chest + "bOpenEpic", "OpenEpic");
+        TestScene.Tap(P + "POPUP_REWARDED/Board/bOk", "Close");
+        int[] held = { Held(PackItemType.ChestNormal), Held(PackItemType.ChestEpic) };
+        TestScene.Tap(Chest + "bOpenNormal", "OpenNormal");
+        TestScene.Tap(Chest + "bOpenEpic", "OpenEpic");
+        Assert.Equal(held, new[] { Held(PackItemType.ChestNormal), Held(PackItemType.ChestEpic) });
+        Assert.False(Shown(P + "POPUP_REWARDED"));
+
+        TestScene.Tap(Spin + "bFree", "GetFreeSpin");
+        TestScene.Tap(Spin + "bSpin", "StartSpin");
+        TestScene.Wait(0.5f);
+        TestScene.Tap(Spin + "bSpin", "StartSpin");
+        Assert.Equal(1, Save.spinCount.GetValue());
+        TestScene.Wait(6f);
+        Assert.Equal(1, Enumerable.Range(0, 5).Count(i => Shown(Reward + i)));
+        TestScene.Tap(Spin + "bSpin", "StartSpin");
+        Assert.Equal(0, Save.spinCount.GetValue());
+    }
 }
