@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
         // value derived from the password.
         string dataHash = PlayerPrefs.GetString("fuckingHack", string.Empty);
         string md5Check = PlayerPrefs.GetString("md5", string.Empty);
-        // An empty stored string means there is no save yet, so fresh defaults are built and
+        // With no save yet, or one whose hash does not match, fresh defaults are built and
         // written at once.
         if (dataHash != string.Empty)
         {
@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour
                 dataSave = JsonUtility.FromJson<DataSaveModule>(dataString);
             }
         }
-        else
+        if (dataSave == null)
         {
             // Create new data 
 

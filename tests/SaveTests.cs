@@ -70,4 +70,18 @@ public class SaveTests
         Assert.Equal(1, GameManager.dataSave.dailyCount);
         Assert.All(GameManager.dataSave.listDailyGift, g => Assert.Equal(0, g));
     }
+
+    [Fact]
+    public void ASaveWhoseHashDoesNotMatchIsReplacedByAFreshOne()
+    {
+        TestScene.Start();
+        GameManager.dataSave.coin = new SafeInt(900);
+        GameManager.SaveData();
+        PlayerPrefs.SetString("md5", "0");
+        PlayerPrefs.Save();
+        TestScene.Launch();
+        Assert.Equal(0, GameManager.dataSave.coin.GetValue());
+        Assert.Equal(1, GameManager.dataSave.openGameCount);
+        Assert.Equal(Md5.ComputeHash(PlayerPrefs.GetString("fuckingHack") + AES.Encrypt(GameDefine.instance.password, GameDefine.instance.password)), PlayerPrefs.GetString("md5"));
+    }
 }
