@@ -636,7 +636,8 @@ public class GameManager : MonoBehaviour
                 }
             case PackItemType.Ship9:
                 {
-                    return GameDefine.instance.listShipInfo[9].listSkinSprites[0];
+                    // There is no ship 9: like a chest roll, Ship9 stands for ship 8.
+                    return GameDefine.instance.listShipInfo[8].listSkinSprites[0];
                 }
         }
 
@@ -644,7 +645,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// addValue can be negative when spending. Ship rewards go to skin 0 of that ship id.
+    /// addValue can be negative when spending. Ship rewards go to skin 0 of that ship id; Ship9,
+    /// with no ship 9 saved, goes to ship 8 as chest rolls do.
     /// </summary>
     public static void UpdateSaveItem(PackItemType type, int addValue)
     {
@@ -706,7 +708,7 @@ public class GameManager : MonoBehaviour
                 GetShipSaveInfo(8, 0).itemCount += new SafeInt(addValue);
                 break;
             case PackItemType.Ship9:
-                GetShipSaveInfo(9, 0).itemCount += new SafeInt(addValue);
+                GetShipSaveInfo(8, 0).itemCount += new SafeInt(addValue);
                 break;
         }
     }
@@ -746,8 +748,8 @@ public class GameManager : MonoBehaviour
                 Color32 pixel = original[x + y * spr.texture.width];
 
                 int rgb = 65536 + pixel.r;
-                rgb = (rgb * 256) + pixel.b;
                 rgb = (rgb * 256) + pixel.g;
+                rgb = (rgb * 256) + pixel.b;
 
                 int b = (rgb % 256);
                 rgb = Mathf.FloorToInt(rgb / 256);
@@ -763,6 +765,7 @@ public class GameManager : MonoBehaviour
 
             }
         }
+        newText.Apply();
         // A new texture is created on every call.
         Sprite ret = Sprite.Create(newText, new Rect(0.0f, 0.0f, newText.width, newText.height), new Vector2(0.5f, 0.5f));
         return ret;
