@@ -59,8 +59,8 @@ public class PopupLevel : MonoBehaviour
 	public void Init()
 	{
 		// Difficulty starts one above the stars already earned on this stage, so a stage with 1
-		// star opens at difficulty 2.
-		GameManager.difficultLevelCampaign = GameManager.dataSave.listStage[GameManager.currentLevel].star.GetValue() + 1;
+		// star opens at difficulty 2; a stage with all 3 stars opens at 3.
+		GameManager.difficultLevelCampaign = Math.Min(GameManager.dataSave.listStage[GameManager.currentLevel].star.GetValue() + 1, 3);
 		tStart.text = LanguageManager.GetText(LanguageKey.btn_play);
 		switch (GameManager.currentGameMode)
 		{

@@ -300,4 +300,15 @@ public class CampaignTests
         TestScene.Tap(Win + "bHome", "GotoMenu");
         Assert.True(Active("Game/Menu") && !Active(Pop + "POPUP_WIN"));
     }
+
+    [Fact]
+    public void AStageWithAllThreeStarsOpensOnHardWithTheReplayAward()
+    {
+        OpenLevel(1, 1);
+        TestScene.Tap(Level + "bClose", "Close");
+        GameManager.dataSave.listStage[1].star = new SafeInt(3);
+        TapLevel(1);
+        Has(Level + "campaignUI/tDificult: " + Text(LanguageKey.btn_hard));
+        Has(Level + "tAward: " + Text(LanguageKey.msg_award) + " 300 " + Text(LanguageKey.msg_gold));
+    }
 }
