@@ -83,6 +83,10 @@ public class PopupUpgradeShip : MonoBehaviour
                     {
                         coinUpgradeBulletLevel = GameDefine.instance.listShipInfo[currentShipId].bulletLevelPrice[levelLimit - 9];						
                     }
+                    else
+                    {
+                        tUpgradeLevelLimitPrice.text = LanguageManager.GetText(LanguageKey.title_max);
+                    }
                 }
                 else
                 {
@@ -109,6 +113,10 @@ public class PopupUpgradeShip : MonoBehaviour
                     if (value < 17)
                     {
                         coinUpgradePower = GameDefine.instance.listShipInfo[currentShipId].powerLevelPrice[power - 10];
+                    }
+                    else
+                    {
+                        tUpgradePowerPrice.text = LanguageManager.GetText(LanguageKey.title_max);
                     }
                 }
                 else
@@ -317,7 +325,7 @@ public class PopupUpgradeShip : MonoBehaviour
     {
         if (currentShipId * 4 + currentShipSkin >= GameManager.dataSave.listShipSaveInfo.Count) return;
         SoundManager.instance.PlaySound(AudioClipType.CLICK);
-        int level = unlockLevel[currentShipId - 3];
+        int level = currentShipId >= 3 ? unlockLevel[currentShipId - 3] : 0;
         if (GameManager.dataSave.levelMax.GetValue() >= level)
         {
             if ((crystalUnlock > 0) && (GameManager.dataSave.crystal.GetValue() >=crystalUnlock))
@@ -332,7 +340,7 @@ public class PopupUpgradeShip : MonoBehaviour
             else if ((coinUnlock > 0) && (coinUnlock <= GameManager.dataSave.coin.GetValue()))
             {
                 GameManager.dataSave.coin = new SafeInt(GameManager.dataSave.coin.GetValue() - coinUnlock);
-                GameManager.GetShipSaveInfo(currentShipId, 0).isUnlocked = new SafeInt(1);
+                GameManager.GetShipSaveInfo(currentShipId, currentShipSkin).isUnlocked = new SafeInt(1);
                 InitShipInfo();
                 SoundManager.instance.PlaySound(AudioClipType.COIN);
 

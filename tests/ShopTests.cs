@@ -198,4 +198,19 @@ public class ShopTests
             StandardPurchasingModule.TestAnswersPaid = false;
         }
     }
+
+    [Fact]
+    public void UnlockTakesTheShownSkinAndAFirstShipsSkinAsksNoUnlockLevel()
+    {
+        TestScene.Start();
+        DataSaveModule save = Save(15000, 0, 4);
+        EngineHost.FindPath("Game/Popups/POPUP_UPGRADE_SHIP").GetComponent<PopupUpgradeShip>().currentShipSkin = 2;
+        OpenUpgrade(0);
+        TestScene.Tap(Up + "locked/bUnlock", "Unlock");
+        Assert.Equal(0, GameManager.GetShipSaveInfo(0, 2).isUnlocked.GetValue());
+        TestScene.Tap(Up + "Ship3", "-");
+        TestScene.Tap(Up + "locked/bUnlock", "Unlock");
+        Assert.Equal(new[] { 0, 1 }, new[] { GameManager.GetShipSaveInfo(3, 0).isUnlocked.GetValue(), GameManager.GetShipSaveInfo(3, 2).isUnlocked.GetValue() });
+        Assert.Equal(0, save.coin.GetValue());
+    }
 }
