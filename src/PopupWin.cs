@@ -154,9 +154,9 @@ public class PopupWin : MonoBehaviour
                 switch (GameManager.difficultLevelCampaign)
                 {
                     case 1:
-                        // The saved star is set to the played difficulty, which can lower a higher
-                        // star from an earlier harder win.
-                        GameManager.dataSave.listBossSaveData[bossIndex].star = 1;
+                        // The saved star rises to the played difficulty; an easier win keeps a
+                        // higher star from an earlier harder win.
+                        GameManager.dataSave.listBossSaveData[bossIndex].star = System.Math.Max(GameManager.dataSave.listBossSaveData[bossIndex].star, 1);
                         rateDropRateBonus = GameManager.bossInfo.bossInfo[bossIndex].easyCrystalDropPercent;
                         // Crystals drop only until the per-difficulty cap is reached; each success
                         // is counted against that cap.
@@ -176,7 +176,7 @@ public class PopupWin : MonoBehaviour
                         break;
 
                     case 2:
-                        GameManager.dataSave.listBossSaveData[bossIndex].star = 2;
+                        GameManager.dataSave.listBossSaveData[bossIndex].star = System.Math.Max(GameManager.dataSave.listBossSaveData[bossIndex].star, 2);
                         rateDropRateBonus = GameManager.bossInfo.bossInfo[bossIndex].mediumCrystalDropPercent;
                         if (GameManager.dataSave.listBossSaveData[bossIndex].mediumCrystalDropCount < GameManager.bossInfo.bossInfo[bossIndex].mediumMax)
                         {

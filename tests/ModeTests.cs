@@ -273,4 +273,21 @@ public class ModeTests
         Assert.Equal(2, quest.value);
         Assert.Equal(2300 + 900, GameManager.dataSave.coin.GetValue());
     }
+
+    [Fact]
+    public void AnEasyBossWinKeepsTheHardStarSoTheNextHardWinPaysTheRepeatReward()
+    {
+        Map(GameMode.BOSS, 9);
+        BossModeSaveData save = GameManager.dataSave.listBossSaveData[1];
+        save.star = 3;
+        TestScene.Tap(Boss + "bNext", "NextBoss");
+        TestScene.Tap(Boss + "bEasy", "Play", "1");
+        WinBossFight();
+        Assert.Equal(3, save.star);
+        TestScene.Tap(Pop + "POPUP_WIN/Board/bHome", "GotoMenu");
+        TestScene.Tap("Game/Menu/bPlay", "Play");
+        TestScene.Tap(Boss + "bHard", "Play", "3");
+        WinBossFight();
+        Assert.Equal(900 + 900, GameManager.dataSave.coin.GetValue());
+    }
 }
