@@ -417,7 +417,7 @@ public class SUAdmob : BaseSUUnit
             GA_Iad.OnAdClosed -= GA_Iad_OnAdClosed;
             GA_Iad.OnAdFailedToLoad -= GA_Iad_OnAdFailedToLoad;
             GA_Iad.OnAdLoaded -= GA_Iad_OnAdLoaded;
-            GA_Iad.OnAdOpening -= GA_Banner_OnAdOpening;
+            GA_Iad.OnAdOpening -= GA_Iad_OnAdOpening;
             GA_Iad.Destroy();
         }
 
@@ -562,8 +562,7 @@ public class SUAdmob : BaseSUUnit
         // This local shadows the count field; the field is not touched here.
         int count = 0;
         // Polls at most three times, 0.5 s apart, so the wait gives up after about 1.5 s and shows
-        // nothing. WaitForSeconds runs on scaled time, so it does not advance while Time.timeScale
-        // is 0.
+        // nothing. The wait runs on real time, so it also advances while Time.timeScale is 0.
         while (!rewardBasedVideo.IsLoaded())
         {
             count++;
@@ -571,7 +570,7 @@ public class SUAdmob : BaseSUUnit
             {
                 yield break;
             }
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSecondsRealtime(0.5f);
         }
         rewardBasedVideo.Show();
     }

@@ -60,6 +60,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+    }
+
     public sealed class Coroutine : YieldInstruction
     {
         internal static readonly List<Coroutine> all = new List<Coroutine>();
@@ -67,7 +73,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal bool done;
         int frame;
-        double until;
+        double until, untilReal;
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
@@ -93,11 +99,12 @@ namespace UnityEngine
             if (!more) { Stop(); return; }
             frame = EngineHost.frameCount;
             until = routine.Current is WaitForSeconds w ? EngineHost.time + w.seconds : 0;
+            untilReal = routine.Current is WaitForSecondsRealtime r ? EngineHost.unscaledTime + r.seconds : 0;
         }
 
         internal static void Run()
         {
-            foreach (var c in all.ToArray()) if (!c.done && EngineHost.frameCount > c.frame && EngineHost.time >= c.until) c.Step();
+            foreach (var c in all.ToArray()) if (!c.done && EngineHost.frameCount > c.frame && EngineHost.time >= c.until && EngineHost.unscaledTime >= c.untilReal) c.Step();
             all.RemoveAll(c => c.done);
         }
     }
