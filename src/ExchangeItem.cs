@@ -81,7 +81,10 @@ public class ExchangeItem : MonoBehaviour
             else
             {
                 Debug.Log("Load icon from server thất bại,dùng icon mặc định");
-                this.iGameIcon.sprite = SelectLevelControl.instance.otherGameDatabase.listOtherGames[0].appIcon;
+                if (SelectLevelControl.instance != null)
+                {
+                    this.iGameIcon.sprite = SelectLevelControl.instance.otherGameDatabase.listOtherGames[0].appIcon;
+                }
             }
         }
         

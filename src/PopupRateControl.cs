@@ -47,6 +47,8 @@ public class PopupRateControl : MonoBehaviour
 
     void Rate(int id)
     {
+        // A later tap replaces the earlier one's pending close or mail popup.
+        CancelInvoke();
         rateResult = id + 1;
         GameManager.rated = true;
         for (int i = 0; i < listStars.Count; i++)

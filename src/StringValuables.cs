@@ -38,6 +38,6 @@ public class StringValuables : MonoBehaviour
     public static string password = "YOUR_PASSWORD";
     public static string level_show_related_app = "level_show_related_app";
     public static string related_app_url = "related_app_url";
-    public static string icon_url = "icon_url ";
+    public static string icon_url = "icon_url";
     public static string level_hide_related_app = "level_hide_related_app";
 }
