@@ -109,13 +109,14 @@ public class ShopPackItem : ShopItemBase
 			case PackItemType.Ship9:
 				if (num == 0)
 				{
-					// Ship enum values sit two above ship indices, so Ship0 maps to index 0; a num
-					// of 0 unlocks the ship, any other num adds pieces.
-					GameManager.GetShipSaveInfo((int)(this.pack.listItems[i].type - 2), 0).isUnlocked = new SafeInt(1);
+					// Ship enum values sit two above ship indices, so Ship0 maps to index 0, and
+					// Ship9, with no ship 9, to ship 8 as chest rolls do; a num of 0 unlocks the
+					// ship, any other num adds pieces.
+					GameManager.GetShipSaveInfo(Mathf.Min((int)(this.pack.listItems[i].type - 2), 8), 0).isUnlocked = new SafeInt(1);
 				}
 				else
 				{
-					GameManager.GetShipSaveInfo((int)(this.pack.listItems[i].type - 2), 0).itemCount += new SafeInt(num);
+					GameManager.GetShipSaveInfo(Mathf.Min((int)(this.pack.listItems[i].type - 2), 8), 0).itemCount += new SafeInt(num);
 				}
 				break;
 			}
@@ -242,7 +243,7 @@ public class ShopPackItem : ShopItemBase
 			result = GameDefine.instance.listShipInfo[8].listSkinSprites[0];
 			break;
 		case PackItemType.Ship9:
-			result = GameDefine.instance.listShipInfo[9].listSkinSprites[0];
+			result = GameDefine.instance.listShipInfo[8].listSkinSprites[0];
 			break;
 		default:
 			result = GameDefine.instance.sprCoin;
