@@ -34,6 +34,8 @@ public class SpinControl : MonoBehaviour
 
 	private bool canSpin;
 
+	private bool spinning;
+
 	public Animator bSpinAnimation;
 
 	public Text tSpinCount;
@@ -134,6 +136,8 @@ public class SpinControl : MonoBehaviour
 
 	private void OnEnable()
 	{
+		// A spin cut off by closing the panel is over.
+		this.spinning = false;
 		if (this.inited)
 		{
 			this.Init();
@@ -161,7 +165,7 @@ public class SpinControl : MonoBehaviour
 	private void Init()
 	{
 		this.tSpinCount.text = GameManager.dataSave.spinCount.ToString();
-		if (GameManager.dataSave.spinCount.GetValue() > 0)
+		if (GameManager.dataSave.spinCount.GetValue() > 0 && !this.spinning)
 		{
 			this.canSpin = true;
 			this.bSpin.image.sprite = this.sprSpin;
@@ -215,9 +219,10 @@ public class SpinControl : MonoBehaviour
 			GameManager.dataSave.spinCount -= new SafeInt(1);
 			DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_ROLL_SPIN_2_TIMES, 1);
 			AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_roll_lucky).completedValue++;
+			// No new spin starts until this one ends (or the panel reopens), whatever spins are
+			// added meanwhile.
+			this.spinning = true;
 			this.Init();
-			// No new spin starts until this one ends and Init runs again (or the panel reopens).
-			this.canSpin = false;
 			base.StartCoroutine(this.SpinCoroutine(num));
 		}
 	}
@@ -299,6 +304,7 @@ public class SpinControl : MonoBehaviour
 		GameManager.CreateRewardEffect((nearest.item.quantity <= 5) ? nearest.item.quantity : 5, nearest.img.transform.position, nearest.iItemIcon.sprite, nearest.item.quantity, true);
 		GameManager.UpdateSaveItem(nearest.item.type, nearest.item.quantity);
 		GameManager.SaveData();
+		this.spinning = false;
 		this.Init();
 		yield break;
 	}

@@ -264,9 +264,14 @@ public class DailyTests
         TestScene.Wait(0.5f);
         TestScene.Tap(Spin + "bSpin", "StartSpin");
         Assert.Equal(1, Save.spinCount.GetValue());
+        // a spin bought while the wheel turns waits for it too
+        Save.coin = new SafeInt(2500);
+        TestScene.Tap(Spin + "bBuy", "BuySpin");
+        TestScene.Tap(Spin + "bSpin", "StartSpin");
+        Assert.Equal(2, Save.spinCount.GetValue());
         TestScene.Wait(6f);
         Assert.Equal(1, Enumerable.Range(0, 5).Count(i => Shown(Reward + i)));
         TestScene.Tap(Spin + "bSpin", "StartSpin");
-        Assert.Equal(0, Save.spinCount.GetValue());
+        Assert.Equal(1, Save.spinCount.GetValue());
     }
 }
