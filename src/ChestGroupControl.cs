@@ -104,20 +104,20 @@ public class ChestGroupControl : MonoBehaviour
 		// seconds changed, e.g. 3725 shows "01:02:05".
 		if (this.openNormalChestCount.numCountCompleted == 0)
 		{
-			int num = this.openNormalChestCount.maxCountValue - this.openNormalChestCount.count;
-			if (num != this.lastNormalChestCountNeed)
+			int normalCountNeed = this.openNormalChestCount.maxCountValue - this.openNormalChestCount.count;
+			if (normalCountNeed != this.lastNormalChestCountNeed)
 			{
-				this.lastNormalChestCountNeed = num;
-				this.tTimeCountNormal.text = (num / 3600).ToString("00") + ":" + (num % 3600 / 60).ToString("00") + ":" + (num % 60).ToString("00");
+				this.lastNormalChestCountNeed = normalCountNeed;
+				this.tTimeCountNormal.text = (normalCountNeed / 3600).ToString("00") + ":" + (normalCountNeed % 3600 / 60).ToString("00") + ":" + (normalCountNeed % 60).ToString("00");
 			}
 		}
 		if (this.openEpicChestCount.numCountCompleted == 0)
 		{
-			int num2 = this.openEpicChestCount.maxCountValue - this.openEpicChestCount.count;
-			if (num2 != this.lastEpicChestCountNeed)
+			int epicCountNeed = this.openEpicChestCount.maxCountValue - this.openEpicChestCount.count;
+			if (epicCountNeed != this.lastEpicChestCountNeed)
 			{
-				this.lastEpicChestCountNeed = num2;
-				this.tTimeCountEpic.text = (num2 / 3600).ToString("00") + ":" + (num2 % 3600 / 60).ToString("00") + ":" + (num2 % 60).ToString("00");
+				this.lastEpicChestCountNeed = epicCountNeed;
+				this.tTimeCountEpic.text = (epicCountNeed / 3600).ToString("00") + ":" + (epicCountNeed % 3600 / 60).ToString("00") + ":" + (epicCountNeed % 60).ToString("00");
 			}
 		}
 	}
@@ -196,33 +196,33 @@ public class ChestGroupControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rolls num random rewards uniformly over every PackItemType value.
+	/// Rolls rollCount random rewards uniformly over every PackItemType value.
 	/// </summary>
-	private void GetRewardWhenOpen(int num)
+	private void GetRewardWhenOpen(int rollCount)
 	{
 		Array values = Enum.GetValues(typeof(PackItemType));
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < rollCount; i++)
 		{
 			PackItemType packItemType = (PackItemType)values.GetValue(UnityEngine.Random.Range(0, values.Length));
 			// Ship9 and Ship10 rolls are turned into Ship8, so those ships never drop from chests
 			// and Ship8 gets their weight.
 			packItemType = ((packItemType != PackItemType.Ship9 && packItemType != PackItemType.Ship10) ? packItemType : PackItemType.Ship8);
-			int num2;
+			int quantity;
 			if (packItemType == PackItemType.Coin)
 			{
 				// Random.Range with ints excludes the max: coins 100 to 499, other items 1 to 4.
-				num2 = UnityEngine.Random.Range(100, 500);
+				quantity = UnityEngine.Random.Range(100, 500);
 			}
 			else if (packItemType == PackItemType.ChestNormal || packItemType == PackItemType.ChestEpic)
 			{
-				num2 = 1;
+				quantity = 1;
 			}
 			else
 			{
-				num2 = UnityEngine.Random.Range(1, 5);
+				quantity = UnityEngine.Random.Range(1, 5);
 			}
-			GameManager.UpdateSaveItem(packItemType, num2);
-			GameManager.CreateRewardEffect(0, base.transform.position, GameManager.PackItemTypeToSprite(packItemType), num2, true);
+			GameManager.UpdateSaveItem(packItemType, quantity);
+			GameManager.CreateRewardEffect(0, base.transform.position, GameManager.PackItemTypeToSprite(packItemType), quantity, true);
 		}
 	}
 
