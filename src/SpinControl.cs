@@ -107,28 +107,27 @@ public class SpinControl : MonoBehaviour
 	{
 		this.freeSpinTimeCount = TimeCountExtension.TimeCountExtension.GetTimeCountItem("FreeSpin");
 		this.listSpinItems = new List<SpinItem>();
-		Vector3 vector = this.itemGroup.transform.position;
-		Debug.Log("itemGroup pos " + vector);
+		Debug.Log("itemGroup pos " + this.itemGroup.transform.position);
 		// 14 slots at 25.715 degrees each cover about 360 degrees; listItems must hold at least 14
 		// entries.
 		for (int i = 0; i < 14; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.spinItemPrefap, new Vector3(0f, 0.9f, 0f), Quaternion.Euler(0f, 0f, 25.715f * (float)i));
-			gameObject.transform.SetParent(this.itemGroup.transform, false);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			SpinItem component = gameObject.GetComponent<SpinItem>();
-			component.item = this.listItems[i];
-			this.listSpinItems.Add(component);
+			GameObject spinItemObject = UnityEngine.Object.Instantiate<GameObject>(this.spinItemPrefap, new Vector3(0f, 0.9f, 0f), Quaternion.Euler(0f, 0f, 25.715f * i));
+			spinItemObject.transform.SetParent(this.itemGroup.transform, false);
+			spinItemObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			SpinItem spinItem = spinItemObject.GetComponent<SpinItem>();
+			spinItem.item = this.listItems[i];
+			this.listSpinItems.Add(spinItem);
 			// Slot backgrounds alternate between two sprites by even and odd index.
 			if (i % 2 == 0)
 			{
-				component.img.sprite = this.sprSpinItem1;
+				spinItem.img.sprite = this.sprSpinItem1;
 			}
 			else
 			{
-				component.img.sprite = this.sprSpinItem2;
+				spinItem.img.sprite = this.sprSpinItem2;
 			}
-			component.Init();
+			spinItem.Init();
 		}
 		this.Init();
 		this.inited = true;
@@ -149,11 +148,11 @@ public class SpinControl : MonoBehaviour
 	{
 		if (GameManager.dataSave.haveFreeSpin.GetValue() == 0)
 		{
-			int num = this.freeSpinTimeCount.maxCountValue - this.freeSpinTimeCount.count;
-			if (num != this.lastCountNeed)
+			int countNeed = this.freeSpinTimeCount.maxCountValue - this.freeSpinTimeCount.count;
+			if (countNeed != this.lastCountNeed)
 			{
-				this.lastCountNeed = num;
-				this.tNextTurnCount.text = (num / 3600).ToString("00") + ":" + (num % 3600 / 60).ToString("00") + ":" + (num % 60).ToString("00");
+				this.lastCountNeed = countNeed;
+				this.tNextTurnCount.text = (countNeed / 3600).ToString("00") + ":" + (countNeed % 3600 / 60).ToString("00") + ":" + (countNeed % 60).ToString("00");
 			}
 		}
 		else
@@ -213,7 +212,7 @@ public class SpinControl : MonoBehaviour
 		if (this.canSpin)
 		{
 			// Total rotation is a random 50 to 149 degrees.
-			float num = (float)UnityEngine.Random.Range(50, 150);
+			float rotation = UnityEngine.Random.Range(50, 150);
 			// The spin is spent and counted for the quest and achievement before the animation, so
 			// leaving early still uses it.
 			GameManager.dataSave.spinCount -= new SafeInt(1);
@@ -223,7 +222,7 @@ public class SpinControl : MonoBehaviour
 			// added meanwhile.
 			this.spinning = true;
 			this.Init();
-			base.StartCoroutine(this.SpinCoroutine(num));
+			base.StartCoroutine(this.SpinCoroutine(rotation));
 		}
 	}
 
@@ -291,10 +290,10 @@ public class SpinControl : MonoBehaviour
 			float mindis = 100000f;
 			for (int i = 0; i < this.listSpinItems.Count; i++)
 			{
-				float num = Vector3.Distance(this.listSpinItems[i].iItemIcon.transform.position, this.iArrow.transform.position);
-				if (num < mindis)
+				float distance = Vector3.Distance(this.listSpinItems[i].iItemIcon.transform.position, this.iArrow.transform.position);
+				if (distance < mindis)
 				{
-					mindis = num;
+					mindis = distance;
 					nearest = this.listSpinItems[i];
 				}
 			}
