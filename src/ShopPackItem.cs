@@ -139,10 +139,10 @@ public class ShopPackItem : ShopItemBase
 				int num = this.pack.listItems[i].num;
 				// Values over 1000 are shown in thousands with integer division, e.g. 2500 shows
 				// "2k"; exactly 1000 shows "+1000" or "X1000".
-				int num2 = (num <= 1000) ? num : (num / 1000);
+				int shortValue = (num <= 1000) ? num : (num / 1000);
 				if (num > 1000)
 				{
-					this.listItemValue[i].text = num2.ToString() + "k";
+					this.listItemValue[i].text = shortValue.ToString() + "k";
 				}
 				else if (this.pack.listItems[i].type == PackItemType.Coin)
 				{
@@ -163,7 +163,7 @@ public class ShopPackItem : ShopItemBase
 		{
 			// Packs with three or fewer entries shift right 50 per missing entry and down 50, e.g.
 			// 2 entries move by (50, -50).
-			this.itemsRect.anchoredPosition = this.startItemsRectPos + new Vector2((float)((3 - this.pack.listItems.Count) * 50), -50f);
+			this.itemsRect.anchoredPosition = this.startItemsRectPos + new Vector2((3 - this.pack.listItems.Count) * 50, -50f);
 		}
 		this.tBuy.text = LanguageManager.GetText(LanguageKey.btn_buy);
 		// Until the store reports it can sell, the price label shows the loading text instead of
@@ -201,19 +201,19 @@ public class ShopPackItem : ShopItemBase
 			result = GameDefine.instance.sprChestEpic;
 			break;
 		case PackItemType.ItemPower:
-			result = GameDefine.instance.listItemsSpr[0];
+			result = GameDefine.instance.listItemsSpr[(int)ItemType.IT_POWER];
 			break;
 		case PackItemType.ItemSuperPower:
-			result = GameDefine.instance.listItemsSpr[1];
+			result = GameDefine.instance.listItemsSpr[(int)ItemType.IT_SUPER_POWER];
 			break;
 		case PackItemType.ItemHeart:
-			result = GameDefine.instance.listItemsSpr[2];
+			result = GameDefine.instance.listItemsSpr[(int)ItemType.IT_HEART];
 			break;
 		case PackItemType.ItemMissile:
-			result = GameDefine.instance.listItemsSpr[3];
+			result = GameDefine.instance.listItemsSpr[(int)ItemType.IT_MISSILE];
 			break;
 		case PackItemType.ItemShield:
-			result = GameDefine.instance.listItemsSpr[4];
+			result = GameDefine.instance.listItemsSpr[(int)ItemType.IT_SHIELD];
 			break;
 		case PackItemType.Ship0:
 			result = GameDefine.instance.listShipInfo[0].listSkinSprites[0];
