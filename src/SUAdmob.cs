@@ -556,17 +556,16 @@ public class SUAdmob : BaseSUUnit
     IEnumerator WaitToLoadVideo()
     {
 
-        AdRequest Unitrequest = new AdRequest.Builder().Build();
+        AdRequest request = new AdRequest.Builder().Build();
 
-        rewardBasedVideo.LoadAd(Unitrequest, admob_VideoUnit);
-        // This local shadows the count field; the field is not touched here.
-        int count = 0;
+        rewardBasedVideo.LoadAd(request, admob_VideoUnit);
+        int attempts = 0;
         // Polls at most three times, 0.5 s apart, so the wait gives up after about 1.5 s and shows
         // nothing. The wait runs on real time, so it also advances while Time.timeScale is 0.
         while (!rewardBasedVideo.IsLoaded())
         {
-            count++;
-            if (count > 3)
+            attempts++;
+            if (attempts > 3)
             {
                 yield break;
             }
