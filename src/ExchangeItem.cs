@@ -39,8 +39,7 @@ public class ExchangeItem : MonoBehaviour
     private string GetAppPackage(string playStoreUrl)
     {
         int index = playStoreUrl.IndexOf("?id=");
-        string package = playStoreUrl.Substring(index + 4);
-        return package;
+        return playStoreUrl.Substring(index + 4);
     }
 
     private IEnumerator LoadIcon(string url)
@@ -58,11 +57,11 @@ public class ExchangeItem : MonoBehaviour
         }
         // The icon URL itself is the PlayerPrefs key, so each distinct URL has its own cached
         // image.
-        var t = this.LoadTexture(url);
-        if (t != null)
+        var cachedTexture = this.LoadTexture(url);
+        if (cachedTexture != null)
         {
             Debug.Log("Load thành công icon local");
-            Sprite sprt = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(.5f, .5f));
+            Sprite sprt = Sprite.Create(cachedTexture, new Rect(0, 0, cachedTexture.width, cachedTexture.height), new Vector2(.5f, .5f));
             this.iGameIcon.sprite = sprt;
         }
         else
@@ -108,11 +107,11 @@ public class ExchangeItem : MonoBehaviour
         }
         byte[] jpg = System.Convert.FromBase64String(imgB64);
         // The starting size does not matter; LoadImage resizes the texture to the decoded image.
-        Texture2D t = new Texture2D(100, 100);
-        bool loaded = t.LoadImage(jpg);
+        Texture2D texture = new Texture2D(100, 100);
+        bool loaded = texture.LoadImage(jpg);
         if (loaded)
         {
-            return t;
+            return texture;
         }
         return null;
     }
