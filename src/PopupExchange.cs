@@ -15,8 +15,8 @@ public class PopupExchange : MonoBehaviour
         {
             // Items are built once in Start, so entries added to the database later do not appear
             // until the popup is recreated.
-            var obj = GameObject.Instantiate(this.exchangeItemPrefap, this.board.transform);
-            var controller = obj.GetComponent<ExchangeItem>();
+            var itemObject = GameObject.Instantiate(this.exchangeItemPrefap, this.board.transform);
+            var controller = itemObject.GetComponent<ExchangeItem>();
             controller.info = this.database.listOtherGames[i];
         }
     }
