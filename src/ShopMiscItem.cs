@@ -79,10 +79,10 @@ public class ShopMiscItem : ShopItemBase
             {
                 iItemIcon.sprite = GameDefine.instance.removeAdsIcon;
                 GameManager.SetNativeSize(iItemIcon, 60);
-                string name = LanguageManager.GetText(LanguageKey.btn_remove_ads);
+                string title = LanguageManager.GetText(LanguageKey.btn_remove_ads);
                 string info = LanguageManager.GetText(LanguageKey.msg_remove_ads_forever);
                 tProductValue.text = "+2000";
-                tName.text = name;
+                tName.text = title;
                 tInfo.text = info;
                 tBuy.text = LanguageManager.GetText(LanguageKey.btn_buy);
                 tPrice.text = productModule.productDefaultPrice.ToString();
@@ -91,10 +91,10 @@ public class ShopMiscItem : ShopItemBase
             {
                 iItemIcon.sprite = GameDefine.instance.sprCoin;
                 GameManager.SetNativeSize(iItemIcon, 60);
-                string name = LanguageManager.GetText(LanguageKey.btn_double_gold);
+                string title = LanguageManager.GetText(LanguageKey.btn_double_gold);
                 string info = LanguageManager.GetText(LanguageKey.msg_double_gold);
                 tProductValue.text = "x2";
-                tName.text = name;
+                tName.text = title;
                 tInfo.text = info;
                 tBuy.text = LanguageManager.GetText(LanguageKey.btn_buy);
                 tPrice.text = productModule.productDefaultPrice.ToString();
