@@ -580,23 +580,23 @@ public class GameManager : MonoBehaviour
                 {
                     // Item sprite indexes match the listItemSaveInfo indexes in UpdateSaveItem:
                     // Power 0, SuperPower 1, Heart 2, Missile 3, Shield 4.
-                    return GameDefine.instance.listItemsSpr[2];
+                    return GameDefine.instance.listItemsSpr[(int)ItemType.IT_HEART];
                 }
             case PackItemType.ItemMissile:
                 {
-                    return GameDefine.instance.listItemsSpr[3];
+                    return GameDefine.instance.listItemsSpr[(int)ItemType.IT_MISSILE];
                 }
             case PackItemType.ItemPower:
                 {
-                    return GameDefine.instance.listItemsSpr[0];
+                    return GameDefine.instance.listItemsSpr[(int)ItemType.IT_POWER];
                 }
             case PackItemType.ItemShield:
                 {
-                    return GameDefine.instance.listItemsSpr[4];
+                    return GameDefine.instance.listItemsSpr[(int)ItemType.IT_SHIELD];
                 }
             case PackItemType.ItemSuperPower:
                 {
-                    return GameDefine.instance.listItemsSpr[1];
+                    return GameDefine.instance.listItemsSpr[(int)ItemType.IT_SUPER_POWER];
                 }
             case PackItemType.Ship0:
                 {
@@ -666,19 +666,19 @@ public class GameManager : MonoBehaviour
                 break;
 
             case PackItemType.ItemHeart:
-                dataSave.listItemSaveInfo[2].number += new SafeInt(addValue);
+                dataSave.listItemSaveInfo[(int)ItemType.IT_HEART].number += new SafeInt(addValue);
                 break;
             case PackItemType.ItemMissile:
-                dataSave.listItemSaveInfo[3].number += new SafeInt(addValue);
+                dataSave.listItemSaveInfo[(int)ItemType.IT_MISSILE].number += new SafeInt(addValue);
                 break;
             case PackItemType.ItemPower:
-                dataSave.listItemSaveInfo[0].number += new SafeInt(addValue);
+                dataSave.listItemSaveInfo[(int)ItemType.IT_POWER].number += new SafeInt(addValue);
                 break;
             case PackItemType.ItemShield:
-                dataSave.listItemSaveInfo[4].number += new SafeInt(addValue);
+                dataSave.listItemSaveInfo[(int)ItemType.IT_SHIELD].number += new SafeInt(addValue);
                 break;
             case PackItemType.ItemSuperPower:
-                dataSave.listItemSaveInfo[1].number += new SafeInt(addValue);
+                dataSave.listItemSaveInfo[(int)ItemType.IT_SUPER_POWER].number += new SafeInt(addValue);
                 break;
             case PackItemType.Ship0:
                 GetShipSaveInfo(0, 0).itemCount += new SafeInt(addValue);
