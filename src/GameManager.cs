@@ -163,8 +163,8 @@ public class GameManager : MonoBehaviour
             // The last play date is stored as midnight, so the day count below measures whole
             // calendar days.
             DateTime now = DateTime.Now;
-            DateTime temp = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-            dataSave.lastDatePlayTicks = temp.Ticks;
+            DateTime today = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
+            dataSave.lastDatePlayTicks = today.Ticks;
 
             // dailyQuestReward must be created before this call, because InitNewDailyQuest writes
             // into it.
@@ -173,10 +173,10 @@ public class GameManager : MonoBehaviour
             dataSave.listAchievement = new List<AchievementSaveInfo>();
             for (int i = 0; i < 30; i++)
             {
-                AchievementSaveInfo temp1 = new AchievementSaveInfo();
-                temp1.levelRewarded = 0;
-                temp1.completedValue = 0;
-                dataSave.listAchievement.Add(temp1);
+                AchievementSaveInfo achievement = new AchievementSaveInfo();
+                achievement.levelRewarded = 0;
+                achievement.completedValue = 0;
+                dataSave.listAchievement.Add(achievement);
             }
 
             dataSave.endlessHighestWave = new SafeInt(0);
@@ -345,8 +345,8 @@ public class GameManager : MonoBehaviour
         if (dataSave.lastDatePlayTicks == 0)
         {
             DateTime now = DateTime.Now;
-            DateTime temp = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-            dataSave.lastDatePlayTicks = temp.Ticks;
+            DateTime today = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
+            dataSave.lastDatePlayTicks = today.Ticks;
             InitNewDailyQuest();
         }
 
@@ -355,10 +355,10 @@ public class GameManager : MonoBehaviour
             dataSave.listAchievement = new List<AchievementSaveInfo>();
             for (int i = 0; i < 30; i++)
             {
-                AchievementSaveInfo temp = new AchievementSaveInfo();
-                temp.levelRewarded = 0;
-                temp.completedValue = 0;
-                dataSave.listAchievement.Add(temp);
+                AchievementSaveInfo achievement = new AchievementSaveInfo();
+                achievement.levelRewarded = 0;
+                achievement.completedValue = 0;
+                dataSave.listAchievement.Add(achievement);
             }
         }
 
@@ -740,7 +740,7 @@ public class GameManager : MonoBehaviour
     public static Sprite ConvertSpriteToGrayscale(Sprite spr)
     {
         Color32[] original = spr.texture.GetPixels32();
-        Texture2D newText = new Texture2D(spr.texture.width, spr.texture.height);
+        Texture2D grayTexture = new Texture2D(spr.texture.width, spr.texture.height);
         for (int x = 0; x < spr.texture.width; x++)
         {
             for (int y = 0; y < spr.texture.height; y++)
@@ -761,22 +761,21 @@ public class GameManager : MonoBehaviour
                 // 0-1. Alpha is forced to 1.
                 float l = (0.2126f * r / 255f) + 0.7152f * (g / 255f) + 0.0722f * (b / 255f);
                 Color col = new Color(l, l, l, 1);
-                newText.SetPixel(x, y, col);
+                grayTexture.SetPixel(x, y, col);
 
             }
         }
-        newText.Apply();
+        grayTexture.Apply();
         // A new texture is created on every call.
-        Sprite ret = Sprite.Create(newText, new Rect(0.0f, 0.0f, newText.width, newText.height), new Vector2(0.5f, 0.5f));
-        return ret;
+        return Sprite.Create(grayTexture, new Rect(0.0f, 0.0f, grayTexture.width, grayTexture.height), new Vector2(0.5f, 0.5f));
     }
 
-    public static void CreateRewardEffect(int num, Vector3 position, Sprite spr, int value = 500, bool showPopup = true)
+    public static void CreateRewardEffect(int count, Vector3 position, Sprite spr, int value = 500, bool showPopup = true)
     {
-        // At most 5 flying effects are spawned, whatever num is. The popup still shows the full
+        // At most 5 flying effects are spawned, whatever count is. The popup still shows the full
         // value.
-        int e = num > 5 ? 5 : num;
-        for (int i = 0; i < e; i++)
+        int effectCount = count > 5 ? 5 : count;
+        for (int i = 0; i < effectCount; i++)
         {
             RewardEffect reward =
                 PoolManager.Spawn<RewardEffect>("RewardEffect", position, Quaternion.Euler(0.0f, 0.0f, 0.0f));
@@ -791,10 +790,10 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        GameObject reward1 = PopupManager.instance.GetPopupObject(PopupName.POPUP_REWARDED);
+        GameObject rewardPopup = PopupManager.instance.GetPopupObject(PopupName.POPUP_REWARDED);
         // An open reward popup collects further items. Otherwise it opens after a 1 s delay with
         // its item count reset to 0.
-        if (reward1.activeInHierarchy)
+        if (rewardPopup.activeInHierarchy)
         {
             PopupRewardControl.instance.AddItem(spr, value);
         }
@@ -862,8 +861,8 @@ public class GameManager : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass SystemClock = new AndroidJavaClass("android.os.SystemClock");
-            return SystemClock.CallStatic<long>("elapsedRealtime");
+            AndroidJavaClass systemClock = new AndroidJavaClass("android.os.SystemClock");
+            return systemClock.CallStatic<long>("elapsedRealtime");
         }
         return 0;
     }
