@@ -42,7 +42,7 @@ public class GameManager : MonoBehaviour
 
     public static bool isNetworkConnected
     {
-        get { return Application.internetReachability == NetworkReachability.NotReachable ? false : true; }
+        get { return Application.internetReachability != NetworkReachability.NotReachable; }
     }
 
     private void Awake()
