@@ -66,9 +66,9 @@ public class GameplayControl : MonoBehaviour {
 		}
 		set{ 
 			_time = value;
-			int _m = value / 60;
-			int _s = value % 60;
-			gameplayPopupControl.tTime.text = _m.ToString ("00") + ":" + _s.ToString ("00");
+			int minutes = value / 60;
+			int seconds = value % 60;
+			gameplayPopupControl.tTime.text = minutes.ToString ("00") + ":" + seconds.ToString ("00");
 		}
 	}
 
@@ -259,8 +259,7 @@ public class GameplayControl : MonoBehaviour {
 	void CreateStarMoveEffect(){
 		startStarMovePos.Set (Random.Range (-4, 4), 6f, 0f);
 		PoolManager.Spawn<StarMoveEffect> ("StarMoveEffect", startStarMovePos, Quaternion.Euler (0f, 0f, 0f));
-		float time = Random.Range (0.05f, 0.2f);
-		Invoke ("CreateStarMoveEffect", time);
+		Invoke ("CreateStarMoveEffect", Random.Range (0.05f, 0.2f));
 	}
 
 	void OnDisable(){
@@ -333,8 +332,7 @@ public class GameplayControl : MonoBehaviour {
             // four-per-wave rule. This needs listLevelDefine to reach waveCount * 4 entries.
             if (waveCount % 10 != 0) {
                 if (waveCount <= listEndlessId.Count) {
-                int WAVE_ID = listEndlessId[waveCount - 1];
-                LevelDefine.LevelDefineItem levelDefine = GameManager.levelDefine.listLevelDefine[WAVE_ID];
+                LevelDefine.LevelDefineItem levelDefine = GameManager.levelDefine.listLevelDefine[listEndlessId[waveCount - 1]];
                 StartCoroutine(StartWave(levelDefine.level, levelDefine.wave));
             } else {
                 int randomId = Random.Range((waveCount - 1) * 4, waveCount * 4);
@@ -612,15 +610,15 @@ public class GameplayControl : MonoBehaviour {
 	/// seconds. StopMoveEnemyLoop kills the tween and puts x back to 0.
 	/// </summary>
 	void MoveEnemyLoop() {
-		float _duration = 2f;
-		float tMin = -0.5f;
-		float tMax = 0.5f;
+		float duration = 2f;
+		float xMin = -0.5f;
+		float xMax = 0.5f;
 		if (enemyActiveParentObj == null) {
 			enemyActiveParentObj = PoolManager.GetGroup (true, "Enemy_Active_Group");
 		}
 
-		enemyActiveParentObj.transform.DOLocalMoveX (tMin, _duration / 2f).OnComplete (delegate {
-			enemyActiveParentObj.transform.DOLocalMoveX (tMax, _duration).SetLoops (9999, LoopType.Yoyo).SetEase (Ease.Linear).SetUpdate (false);
+		enemyActiveParentObj.transform.DOLocalMoveX (xMin, duration / 2f).OnComplete (delegate {
+			enemyActiveParentObj.transform.DOLocalMoveX (xMax, duration).SetLoops (9999, LoopType.Yoyo).SetEase (Ease.Linear).SetUpdate (false);
 		});
 	}
 }
