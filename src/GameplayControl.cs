@@ -176,8 +176,6 @@ public class GameplayControl : MonoBehaviour {
         GameDefine.instance.topBar.SetActive(false);
         GameDefine.instance.gameplayPauseButton.SetActive(true);
 		waveCount = 0;
-
-		waveCount = 0;
 		maxWave = LoadGameData.LoadData (GameManager.currentLevel);
         player.playerCtrl.levelBull=0;
         playerController.realLevelBull= 0;
@@ -442,8 +440,6 @@ public class GameplayControl : MonoBehaviour {
 				float tMax = 0f;
 				for (int i = 0; i < GameManager.EnemyDataDict [level] [wave].Count; i++) {
 					EnemyObject eObj = GameManager.EnemyDataDict [level] [wave] [i];
-					// timeLoop is computed but not used.
-					float timeLoop = eObj.timeLoop - eObj.delayTimeStart;
 					float tMove = eObj.durationMove;
 					if ((tMove + eObj.delayTimeStart) > tMax) {
 						tMax = tMove + eObj.delayTimeStart;
@@ -520,8 +516,6 @@ public class GameplayControl : MonoBehaviour {
 				if (GameManager.currentLevel == 25) {
 					Debug.Log ("Rot la  : " + rot);
 				}
-				int typeStone = listStone [i].type;
-
                 StartCoroutine(SpawnStone(listStone[i], rot, maxHp));
 			}
 		} else {
@@ -561,7 +555,6 @@ public class GameplayControl : MonoBehaviour {
 	void Test() {
 		List<EnemyObject> listEnemy = GameManager.EnemyDataDict [1] [3];
 		for ( int i = 0 ; i < listEnemy.Count ; i ++ ) {
-			int typeEnemy = listEnemy [i].typeEnemy;
 			Enemy enemy = PoolManager.Spawn<Enemy> ("Enemy", new Vector3 (10f, 10f, 10f), Quaternion.Euler (0f, 0f, 0f));
 			enemy.eObj = listEnemy [i];
             enemy.Fly();
