@@ -31,8 +31,8 @@ public class BossGun : MonoBehaviour
         // Difficulty widens multi-way patterns: each campaign level above 1 adds one way, so
         // wayCount 3 at difficulty 3 fires 5 ways. Only NWAY, SPIRAL_*, NWAY_SIN and MULTI_CIRCLE*
         // use this value.
-        var _wayShot = shotModule.wayCount;
-        _wayShot = _wayShot + GameManager.difficultLevelCampaign - 1;
+        var wayCount = shotModule.wayCount;
+        wayCount = wayCount + GameManager.difficultLevelCampaign - 1;
 
         switch (shotModule.shotType)
         {
@@ -49,7 +49,7 @@ public class BossGun : MonoBehaviour
                 StartCoroutine(CircleHoleShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, true, shotModule.isHoming));
                 break;
             case BossShotType.NWAY:
-                StartCoroutine(NwayShot(shotModule.bulletSpr, bossId, _wayShot, shotModule.bulletInWayCount, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, wayRot: shotModule.wayRot, isHoming: shotModule.isHoming));
+                StartCoroutine(NwayShot(shotModule.bulletSpr, bossId, wayCount, shotModule.bulletInWayCount, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, wayRot: shotModule.wayRot, isHoming: shotModule.isHoming));
                 break;
             case BossShotType.SPIRAL:
                 StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, -90, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, true, false));
@@ -58,11 +58,11 @@ public class BossGun : MonoBehaviour
                 // SPIRAL_MULTI starts at -60 and steps 7 degrees per way before firing, so the
                 // first spiral starts at -53, the second at -46. Each spiral passes callOnEnd
                 // false, so the Invoke below is the only thing that moves the wave on.
-                float _spiral = -60;
-                for (int i = 0; i < _wayShot; i++)
+                float startRot = -60;
+                for (int i = 0; i < wayCount; i++)
                 {
-                    _spiral += 7;
-                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, _spiral, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false));
+                    startRot += 7;
+                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, startRot, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false));
                 }
                 // The end time is estimated as start delay plus one delayShot per bullet, e.g. 0.5
                 // + 0.1 * 40 = 4.5 s. If SpiralShot's per-bullet timing changes, this has to
@@ -70,42 +70,42 @@ public class BossGun : MonoBehaviour
                 Invoke("OnShotWaveEnd", shotModule.delayShot * (shotModule.bulletCount) + shotModule.delayStartShot);
                 break;
             case BossShotType.SPIRAL_MULTI_WAVE:
-                _spiral = -20;
-                for (int i = 0; i < _wayShot; i++)
+                startRot = -20;
+                for (int i = 0; i < wayCount; i++)
                 {
-                    _spiral += 7;
-                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, _spiral, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false, false, 7, true));
+                    startRot += 7;
+                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, startRot, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false, false, 7, true));
                 }
                 Invoke("OnShotWaveEnd", shotModule.delayShot * (shotModule.bulletCount) + shotModule.delayStartShot);
                 break;
             case BossShotType.SPIRAL_NWAY:
-                _spiral = 0;
-                for (int i = 0; i < _wayShot; i++)
+                startRot = 0;
+                for (int i = 0; i < wayCount; i++)
                 {
                     // Spreads the spirals evenly around the circle: 4 ways give start angles 90,
                     // 180, 270, 360.
-                    _spiral += 360f / _wayShot;
-                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, _spiral, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false));
+                    startRot += 360f / wayCount;
+                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, startRot, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false));
                 }
                 Invoke("OnShotWaveEnd", shotModule.delayShot * (shotModule.bulletCount) + shotModule.delayStartShot);
                 break;
             case BossShotType.SPIRAL_ROTATE:
-                _spiral = 0;
-                for (int i = 0; i < _wayShot; i++)
+                startRot = 0;
+                for (int i = 0; i < wayCount; i++)
                 {
-                    _spiral += 360f / _wayShot;
-                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, _spiral, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false, true, 1));
+                    startRot += 360f / wayCount;
+                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, startRot, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false, true, 1));
                 }
                 Invoke("OnShotWaveEnd", shotModule.delayShot * (shotModule.bulletCount) + shotModule.delayStartShot);
                 break;
             case BossShotType.SPIRAL_ROTATE_BOUNCE:
-                _spiral = 0;
-                for (int i = 0; i < _wayShot; i++)
+                startRot = 0;
+                for (int i = 0; i < wayCount; i++)
                 {
-                    _spiral += 360f / _wayShot;
+                    startRot += 360f / wayCount;
                     // Rotation step 3 here, against 1 for SPIRAL_ROTATE, makes the rotating
                     // bullets turn faster, and bounce is turned on as well.
-                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, _spiral, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false, true, 3, false, true));
+                    StartCoroutine(SpiralShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, startRot, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, false, true, 3, false, true));
                 }
                 Invoke("OnShotWaveEnd", shotModule.delayShot * (shotModule.bulletCount) + shotModule.delayStartShot);
                 break;
@@ -114,7 +114,7 @@ public class BossGun : MonoBehaviour
             case BossShotType.SPIRAL_NAWAY_MULTI:
                 break;
             case BossShotType.NWAY_SIN:
-                StartCoroutine(NwayShot(shotModule.bulletSpr, bossId, _wayShot, shotModule.bulletInWayCount, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, isSinWave: true, isHoming: shotModule.isHoming));
+                StartCoroutine(NwayShot(shotModule.bulletSpr, bossId, wayCount, shotModule.bulletInWayCount, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed, false, isSinWave: true, isHoming: shotModule.isHoming));
                 break;
             case BossShotType.RANDOM:
                 StartCoroutine(RandomShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, shotModule.delayStartShot, false));
@@ -129,13 +129,13 @@ public class BossGun : MonoBehaviour
                 StartCoroutine(MoveToPlayerShot(shotModule.bulletSpr, bossId, shotModule.bulletCount, shotModule.delayStartShot, shotModule.delayShot, shotModule.bulletSpeed));
                 break;
             case BossShotType.MULTI_CIRCLE:
-                StartCoroutine(MultiCircleShot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.delayShot, _wayShot, shotModule.bulletInWayCount, shotModule.bulletSpeed));
+                StartCoroutine(MultiCircleShot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.delayShot, wayCount, shotModule.bulletInWayCount, shotModule.bulletSpeed));
                 break;
             case BossShotType.MULTI_CIRCLE_ROTATE:
-                StartCoroutine(MultiCircleShot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.delayShot, _wayShot, shotModule.bulletInWayCount, shotModule.bulletSpeed, true));
+                StartCoroutine(MultiCircleShot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.delayShot, wayCount, shotModule.bulletInWayCount, shotModule.bulletSpeed, true));
                 break;
             case BossShotType.MULTI_CIRCLE_SIN:
-                StartCoroutine(MultiCircleShot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.delayShot, _wayShot, shotModule.bulletInWayCount, shotModule.bulletSpeed, false, 0, true));
+                StartCoroutine(MultiCircleShot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.delayShot, wayCount, shotModule.bulletInWayCount, shotModule.bulletSpeed, false, 0, true));
                 break;
             case BossShotType.RANDOM_360:
                 StartCoroutine(Random360Shot(shotModule.bulletSpr, bossId, shotModule.delayStartShot, shotModule.bulletCount, shotModule.delayShot, shotModule.bulletSpeed, isHoming: shotModule.isHoming));
@@ -168,9 +168,9 @@ public class BossGun : MonoBehaviour
     {
         yield return new WaitForSeconds(delayStartShot);
 
-        int _bulletCount = bulletCount;
+        int bulletsLeft = bulletCount;
         float homingDistance = 8;
-        while (_bulletCount > 0)
+        while (bulletsLeft > 0)
         {
             BossBullet bullet = PoolManager.Spawn<BossBullet>("BossBullet",
                 transform.position, Quaternion.Euler(0, 0, 0));
@@ -191,7 +191,7 @@ public class BossGun : MonoBehaviour
                 else bullet.SetBullet(bossId, speed, 0);
                 // The count only drops when a spawn succeeds, so an empty pool delays the pattern
                 // without shrinking it.
-                _bulletCount--;
+                bulletsLeft--;
 
                 if (isHoming)
                 {
@@ -218,8 +218,8 @@ public class BossGun : MonoBehaviour
         // Bullets whose angle falls within [min, max] are skipped, leaving the gap. With centre
         // 180 and size 20, angles 170..190 stay empty. A hole across 0 degrees is not wrapped, so
         // only its part inside 0..360 is cleared.
-        float _angleMin = _HoleCenterAngle - _HoleSize / 2;
-        float _angleMax = _HoleCenterAngle + _HoleSize / 2;
+        float angleMin = _HoleCenterAngle - _HoleSize / 2;
+        float angleMax = _HoleCenterAngle + _HoleSize / 2;
         float eachAngle = 360f / bulletCount;
 
         // listBullet is shared by every pattern. Clearing it here means a later wave's homing pass
@@ -229,7 +229,7 @@ public class BossGun : MonoBehaviour
         for (int i = 0; i < bulletCount; i++)
         {
             float bulletRot = eachAngle * i;
-            if (_angleMin > bulletRot || bulletRot > _angleMax)
+            if (angleMin > bulletRot || bulletRot > angleMax)
             {
                 BossBullet bullet = PoolManager.Spawn<BossBullet>("BossBullet",
                     transform.position, Quaternion.Euler(0, 0, bulletRot));
@@ -271,10 +271,10 @@ public class BossGun : MonoBehaviour
     IEnumerator NwayShot(Sprite bulletSpr, int bossId, int wayCount, int bulletInWay, float delayStartShot, float delayShot, float speed, bool target, bool isSinWave = false, float wayRot = 7, bool isHoming = false)
     {
         yield return new WaitForSeconds(delayStartShot);
-        int _bulletInWay = bulletInWay;
+        int burstsLeft = bulletInWay;
 
         listBullet.Clear();
-        while (_bulletInWay > 0)
+        while (burstsLeft > 0)
         {
             for (int i = 0; i < wayCount; i++)
             {
@@ -282,10 +282,10 @@ public class BossGun : MonoBehaviour
                 // Centres the fan on 0 degrees. With 3 ways and wayRot 7 the angles are -7, 0 and
                 // 7. Each bullet still gets direction 0 in SetBullet, so the spread comes only
                 // from the spawn rotation.
-                var Roots = -(wayCount * wayRot) / 2 + i * wayRot + wayRot / 2;
+                var wayAngle = -(wayCount * wayRot) / 2 + i * wayRot + wayRot / 2;
 
                 BossBullet bullet = PoolManager.Spawn<BossBullet>("BossBullet",
-                    transform.position, Quaternion.Euler(0, 0, Roots));
+                    transform.position, Quaternion.Euler(0, 0, wayAngle));
                 if (bullet != null)
                 {
                     if (bulletSpr != null)
@@ -309,7 +309,7 @@ public class BossGun : MonoBehaviour
             }
 
             yield return new WaitForSeconds(delayShot);
-            _bulletInWay--;
+            burstsLeft--;
         }
 
         List<BossBullet> burstBullets = new List<BossBullet>(listBullet);
@@ -330,10 +330,10 @@ public class BossGun : MonoBehaviour
 
     IEnumerator RandomShot(Sprite bulletSpr, int bossId, int bulletCount, float delayStartShot, bool target)
     {
-        float _RandomSpeedMin = 7;
-        float _RandomSpeedMax = 10;
-        float _RandomDelayMin = 0.01f;
-        float _RandomDelayMax = 0.1f;
+        float randomSpeedMin = 7;
+        float randomSpeedMax = 10;
+        float randomDelayMin = 0.01f;
+        float randomDelayMax = 0.1f;
         yield return new WaitForSeconds(delayStartShot);
 
         {
@@ -342,8 +342,8 @@ public class BossGun : MonoBehaviour
                 // The int overload of Random.Range is used here, so angles are whole degrees from
                 // -45 to 44.
                 float randomRot = Random.Range(-45, 45);
-                float randomSpeed = Random.Range(_RandomSpeedMin, _RandomSpeedMax);
-                float randomShotDelay = Random.Range(_RandomDelayMin, _RandomDelayMax);
+                float randomSpeed = Random.Range(randomSpeedMin, randomSpeedMax);
+                float randomShotDelay = Random.Range(randomDelayMin, randomDelayMax);
                 BossBullet bullet = PoolManager.Spawn<BossBullet>("BossBullet", transform.position, Quaternion.Euler(0, 0, randomRot));
                 if (bullet != null)
                 {
@@ -485,15 +485,15 @@ public class BossGun : MonoBehaviour
                 // The hole check repeats for every ring, so _HoleCenterAngle may be changed
                 // between rings and each ring uses its current value.
                 _HoleCenterAngle = Get360Angle(_HoleCenterAngle);
-                float _angleMin = _HoleCenterAngle - _HoleSize / 2;
-                float _angleMax = _HoleCenterAngle + _HoleSize / 2;
+                float angleMin = _HoleCenterAngle - _HoleSize / 2;
+                float angleMax = _HoleCenterAngle + _HoleSize / 2;
                 // Here 'way' is the bullets per ring and bulletInWay is the number of rings fired
                 // delayShot apart.
                 float eachAngle = 360f / way;
                 for (int i = 0; i < way; i++)
                 {
                     float bulletRot = eachAngle * i;
-                    if (_angleMin > bulletRot || bulletRot > _angleMax)
+                    if (angleMin > bulletRot || bulletRot > angleMax)
                     {
                         BossBullet bullet = PoolManager.Spawn<BossBullet>("BossBullet",
                         transform.position, Quaternion.Euler(0, 0, bulletRot));
@@ -529,10 +529,10 @@ public class BossGun : MonoBehaviour
     {
         // Speeds spread ±5 around speedMax, so a speedMax below 5 can give zero or negative
         // speeds.
-        float _RandomSpeedMin = speedMax - 5;
-        float _RandomSpeedMax = speedMax + 5;
-        float _RandomDelayMin = 0.01f;
-        float _RandomDelayMax = delayShotMax;
+        float randomSpeedMin = speedMax - 5;
+        float randomSpeedMax = speedMax + 5;
+        float randomDelayMin = 0.01f;
+        float randomDelayMax = delayShotMax;
         yield return new WaitForSeconds(delayStartShot);
 
         {
@@ -541,8 +541,8 @@ public class BossGun : MonoBehaviour
                 // Whole-degree angles from -360 to 359 cover the full circle twice, which still
                 // leaves every direction equally likely.
                 float randomRot = Random.Range(-360, 360);
-                float randomSpeed = Random.Range(_RandomSpeedMin, _RandomSpeedMax);
-                float randomShotDelay = Random.Range(_RandomDelayMin, _RandomDelayMax);
+                float randomSpeed = Random.Range(randomSpeedMin, randomSpeedMax);
+                float randomShotDelay = Random.Range(randomDelayMin, randomDelayMax);
                 BossBullet bullet = PoolManager.Spawn<BossBullet>("BossBullet", transform.position, Quaternion.Euler(0, 0, randomRot));
                 if (bullet != null)
                 {
