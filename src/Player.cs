@@ -10,7 +10,7 @@ public class Player : MonoBehaviour
     public enum ShieldType { NOONE, SHIP8, ITEM, REBIRTH };
 
     public SkeletonAnimation shipAnimation;
-    SkeletonRenderer component;
+    SkeletonRenderer skeletonRenderer;
 
     public LineRenderer lazer4;
     public GameObject lazer4HitEffect;
@@ -51,7 +51,7 @@ public class Player : MonoBehaviour
         mTransform = transform;
         playerCtrl = GetComponent<PlayerController>();
         shipRender = GetComponent<SpriteRenderer>();
-        component = shipAnimation.gameObject.GetComponent<SkeletonRenderer>();
+        skeletonRenderer = shipAnimation.gameObject.GetComponent<SkeletonRenderer>();
     }
 
     public void ChangeDataAsset(SkeletonDataAsset skeleton)
@@ -59,16 +59,16 @@ public class Player : MonoBehaviour
         shipAnimation.skeletonDataAsset = skeleton;
         // This clears the cached atlas and skeleton data of the outgoing asset before
         // reinitialising. That forces the new asset to load rather than reusing stale data.
-        if (component.skeletonDataAsset != null)
+        if (skeletonRenderer.skeletonDataAsset != null)
         {
-            for (int i = 0; i < component.skeletonDataAsset.atlasAssets.Length; i++)
+            for (int i = 0; i < skeletonRenderer.skeletonDataAsset.atlasAssets.Length; i++)
             {
-                component.skeletonDataAsset.atlasAssets[i].Clear();
+                skeletonRenderer.skeletonDataAsset.atlasAssets[i].Clear();
             }
-            component.skeletonDataAsset.Clear();
+            skeletonRenderer.skeletonDataAsset.Clear();
         }
         // Passing true overwrites the current skeleton instance with one built from the new data.
-        component.Initialize(true);
+        skeletonRenderer.Initialize(true);
     }
 
 
@@ -81,14 +81,14 @@ public class Player : MonoBehaviour
     /// </summary>
     public void LevelBullUp(int lv)
     {
-        int curentLevelBull = playerCtrl.levelBull + lv;
-        if (curentLevelBull > playerCtrl.maxPower)
+        int newLevelBull = playerCtrl.levelBull + lv;
+        if (newLevelBull > playerCtrl.maxPower)
         {
             playerCtrl.levelBull = playerCtrl.maxPower;
         }
         else
         {
-            playerCtrl.levelBull = curentLevelBull;
+            playerCtrl.levelBull = newLevelBull;
         }
     }
 
@@ -99,10 +99,10 @@ public class Player : MonoBehaviour
 
         // indexSkin must be a valid skin index for every ship type, otherwise this indexing
         // throws.
-        SkeletonDataAsset afterSpawnAsset = GameDefine.instance.listShipInfo[type].listSkinSpineDataAsset[indexSkin];
-        if (afterSpawnAsset != null)
+        SkeletonDataAsset skinAsset = GameDefine.instance.listShipInfo[type].listSkinSpineDataAsset[indexSkin];
+        if (skinAsset != null)
         {
-            ChangeDataAsset(afterSpawnAsset);
+            ChangeDataAsset(skinAsset);
         }
 
         if (type == 4)
@@ -346,22 +346,21 @@ public class Player : MonoBehaviour
         GameManager.isUsingMissile = false;
         btUseItemMissile.SetActive(false);
 
-        string id = typeof(Enemy).ToString();
-        GameObject pool = PoolManager.GetGroup(true, id + "_Active_Group");
+        GameObject enemyGroup = PoolManager.GetGroup(true, typeof(Enemy) + "_Active_Group");
         List<Enemy> enemyList = new List<Enemy>();
         // Passing true includes inactive enemies in the group, so every pooled active-group child
         // is cleared.
-        pool.GetComponentsInChildren<Enemy>(true, enemyList);
+        enemyGroup.GetComponentsInChildren<Enemy>(true, enemyList);
 
-        foreach (var item in enemyList)
+        foreach (var enemy in enemyList)
         {
-            item.Destroy2(true);
+            enemy.Destroy2(true);
         }
 
         // The integer Range gives 5 to 9 effects, placed at whole-number positions with x from -5
         // to 4 and y from -10 to 9.
-        int rnd = UnityEngine.Random.Range(5, 10);
-        for (int i = 0; i < rnd; i++)
+        int effectCount = UnityEngine.Random.Range(5, 10);
+        for (int i = 0; i < effectCount; i++)
         {
             PoolManager.Spawn<EnemyClearEffect>("EnemyClearEffect", new Vector3(UnityEngine.Random.Range(-5,5), UnityEngine.Random.Range(-10, 10)), Quaternion.Euler(0f, 0f, 0f), null);
         }
