@@ -20,7 +20,7 @@ public class PopupManager : MonoBehaviour
     public static PopupManager instance;
     public List<PopupStruct> listPopup;
     public List<PopupName> listPopupsShowing;
-    private GameObject obj;
+    private GameObject shownPopupObj;
     public LayerMask popupMask;
 
     void Awake()
@@ -43,12 +43,12 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     public GameObject ShowPopup(PopupName _popup, float backgroundAlpa = 0.7f, float delayTime = 0)
     {
-        obj = GetPopupObject(_popup);
+        shownPopupObj = GetPopupObject(_popup);
 
-        if (obj != null && !obj.activeInHierarchy)
+        if (shownPopupObj != null && !shownPopupObj.activeInHierarchy)
         {
             GameManager.canClickBackButton = false;
-            obj.SetActive(true);
+            shownPopupObj.SetActive(true);
 
             if (_popup == PopupName.POPUP_OTHER || _popup == PopupName.POPUP_SPIN_CHEST || _popup == PopupName.POPUP_SHOP ||
                 _popup == PopupName.POPUP_QUEST)
@@ -66,8 +66,8 @@ public class PopupManager : MonoBehaviour
                 WindowManager.GetWindowObject("Menu").gameObject.SetActive(false);
             }
 
-            Image _bg = obj.GetComponent<Image>();
-            _bg.color = new Color(_bg.color.r, _bg.color.g, _bg.color.b, backgroundAlpa);
+            Image background = shownPopupObj.GetComponent<Image>();
+            background.color = new Color(background.color.r, background.color.g, background.color.b, backgroundAlpa);
 
             GameObject board = GetPopupBoard(_popup);
             Vector3 targetPos = new Vector3(board.transform.position.x, board.transform.position.y, 0);
@@ -79,7 +79,7 @@ public class PopupManager : MonoBehaviour
             listPopupsShowing.Add(_popup);
         }
 
-        return obj;
+        return shownPopupObj;
     }
 
     private bool HaveOtherPopupShow()
@@ -122,10 +122,10 @@ public class PopupManager : MonoBehaviour
 
     public void HidePopup(PopupName _popup)
     {
-        GameObject obj = GetPopupObject(_popup);
-        if (obj != null)
+        GameObject popupObj = GetPopupObject(_popup);
+        if (popupObj != null)
         {
-            obj.gameObject.SetActive(false);
+            popupObj.gameObject.SetActive(false);
             // timeScale is restored only when no popup object is still active.
             if (!HaveOtherPopupShow())
             {
