@@ -68,7 +68,7 @@ public class DailyQuestItem : MonoBehaviour {
     void UpdateProgressBar() {
         // Float division, so 600 of 1000 gives 0.6. Unity clamps fillAmount to 0..1, so progress
         // past the target shows a full bar.
-        iProgressBarValue.fillAmount = (float)dailyQuestModule.value / (float)dailyQuestModule.valueNeed;
+        iProgressBarValue.fillAmount = (float)dailyQuestModule.value / dailyQuestModule.valueNeed;
         // Target reached and not yet claimed gives claim. Reached and claimed gives done. Anything
         // below the target gives GO.
         if (dailyQuestModule.value >= dailyQuestModule.valueNeed) {

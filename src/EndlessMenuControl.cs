@@ -74,7 +74,7 @@ public class EndlessMenuControl : MonoBehaviour
 
         // The fill is measured from 0, not from the start label. For example, wave 30 at level 1
         // gives 30/40 = 0.75. Values above 1 are clamped by Image.fillAmount.
-        iProgressBarValue.fillAmount = (float) GameManager.dataSave.endlessHighestWave.GetValue() / (float)((GameManager.dataSave.endlessRewardLevel.GetValue() + 1) * 20);
+        iProgressBarValue.fillAmount = (float) GameManager.dataSave.endlessHighestWave.GetValue() / ((GameManager.dataSave.endlessRewardLevel.GetValue() + 1) * 20);
     }
 
     public void Play()
