@@ -86,7 +86,7 @@ public class DailyQuestItem : MonoBehaviour {
     /// Sets the quest text and type. This valueNeed only fills the text; the bar uses the module's
     /// own valueNeed. An id not listed leaves the text empty and typeQuest unchanged.
     /// </summary>
-    void InitDailtQuest() {
+    void InitDailyQuest() {
         string info = string.Empty;
         int valueNeed = 0;
         switch (idDailyQuest) {
@@ -189,7 +189,7 @@ public class DailyQuestItem : MonoBehaviour {
         }
         set {
             _idDailyQuest = value;
-            InitDailtQuest();
+            InitDailyQuest();
         }
     }
 
@@ -207,7 +207,7 @@ public class DailyQuestItem : MonoBehaviour {
     void OnEnable() {
         if (dailyQuestModule != null) {
             UpdateProgressBar();
-            InitDailtQuest();
+            InitDailyQuest();
         }
     }
 
