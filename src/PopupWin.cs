@@ -8,7 +8,7 @@ public class PopupWin : MonoBehaviour
 {
     int gold;
     int totalGold;
-    int boss;
+    int bossGold;
 
     public Button bNext, bReplay;
     bool canGoOut = true;
@@ -87,10 +87,10 @@ public class PopupWin : MonoBehaviour
         // Point per level unit is 10 once this stage's saved star already reaches the chosen
         // difficulty, else 100, so replays at a cleared difficulty pay a tenth.
         int point = GameManager.dataSave.listStage[GameManager.currentLevel].star.GetValue() >= GameManager.difficultLevelCampaign ? 10 : 100;
-        boss = 0;
+        bossGold = 0;
         if (GameManager.isBossLevel)
         {
-            boss = 1000 + (GameManager.currentLevel + 4) * point;
+            bossGold = 1000 + (GameManager.currentLevel + 4) * point;
         }
         // From level 41 the level term is halved: level 50 at point 100 gives (25 + 30) * 100 =
         // 5500, not (50 + 9) * 100 = 5900.
@@ -113,17 +113,17 @@ public class PopupWin : MonoBehaviour
             if (GameManager.difficultLevelCampaign >= dificultBossInfo)
             {
                 // First clear: difficulty 2 on level 8 at point 100 gives 1000 + 500 + 800 = 2300.
-                boss = 1000 + ((GameManager.difficultLevelCampaign - 1) * 500 + GameManager.currentLevel * point);
+                bossGold = 1000 + ((GameManager.difficultLevelCampaign - 1) * 500 + GameManager.currentLevel * point);
             }
             else
             {
                 // Repeat clear pays only 100 plus the level term.
-                boss = 100 + (GameManager.currentLevel * point);
+                bossGold = 100 + (GameManager.currentLevel * point);
             }
         }
 
         // Boss mode zeroes gold above, so its total is the boss reward alone.
-        totalGold = gold + boss;
+        totalGold = gold + bossGold;
 
         if (GameManager.dataSave.isDoubleGoldForever)
         {
@@ -263,7 +263,7 @@ public class PopupWin : MonoBehaviour
         SetText(tGold, gold);
 
         yield return new WaitForSeconds(0.1f);
-        SetText(tBossKill, boss);
+        SetText(tBossKill, bossGold);
 
         yield return new WaitForSeconds(0.1f);
         SetText(tTotalGold, totalGold);
