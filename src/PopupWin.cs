@@ -109,8 +109,8 @@ public class PopupWin : MonoBehaviour
             bossLevel = (bossLevel < 0 || bossLevel >= 50) ? 0 : bossLevel;
             // A reward counts as a first clear when the chosen difficulty exceeds the stars
             // already saved for this boss.
-            var dificultBossInfo = GameManager.dataSave.listBossSaveData[bossLevel].star + 1;
-            if (GameManager.difficultLevelCampaign >= dificultBossInfo)
+            var firstClearDifficulty = GameManager.dataSave.listBossSaveData[bossLevel].star + 1;
+            if (GameManager.difficultLevelCampaign >= firstClearDifficulty)
             {
                 // First clear: difficulty 2 on level 8 at point 100 gives 1000 + 500 + 800 = 2300.
                 bossGold = 1000 + ((GameManager.difficultLevelCampaign - 1) * 500 + GameManager.currentLevel * point);
@@ -150,22 +150,22 @@ public class PopupWin : MonoBehaviour
             int bossIndex = (GameManager.currentLevel / 4) - 1;
             if (bossIndex >= 0 && bossIndex < 50)
             {
-                var rateDropRateBonus = GameManager.bossInfo.bossInfo[bossIndex].easyCrystalDropPercent;
+                var dropPercent = GameManager.bossInfo.bossInfo[bossIndex].easyCrystalDropPercent;
                 switch (GameManager.difficultLevelCampaign)
                 {
                     case 1:
                         // The saved star rises to the played difficulty; an easier win keeps a
                         // higher star from an earlier harder win.
                         GameManager.dataSave.listBossSaveData[bossIndex].star = System.Math.Max(GameManager.dataSave.listBossSaveData[bossIndex].star, 1);
-                        rateDropRateBonus = GameManager.bossInfo.bossInfo[bossIndex].easyCrystalDropPercent;
+                        dropPercent = GameManager.bossInfo.bossInfo[bossIndex].easyCrystalDropPercent;
                         // Crystals drop only until the per-difficulty cap is reached; each success
                         // is counted against that cap.
                         if (GameManager.dataSave.listBossSaveData[bossIndex].easyCrystalDropCount < GameManager.bossInfo.bossInfo[bossIndex].easyMax)
                         {
                             // Random.Range with ints excludes 100, so a percent of 100 always
                             // drops and 0 never does.
-                            var ramdom = Random.Range(0, 100) < rateDropRateBonus ? true : false;
-                            if (ramdom)
+                            var dropped = Random.Range(0, 100) < dropPercent ? true : false;
+                            if (dropped)
                             {
                                 GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal, 1);
                                 GameManager.dataSave.crystal += new SafeInt(1);
@@ -177,11 +177,11 @@ public class PopupWin : MonoBehaviour
 
                     case 2:
                         GameManager.dataSave.listBossSaveData[bossIndex].star = System.Math.Max(GameManager.dataSave.listBossSaveData[bossIndex].star, 2);
-                        rateDropRateBonus = GameManager.bossInfo.bossInfo[bossIndex].mediumCrystalDropPercent;
+                        dropPercent = GameManager.bossInfo.bossInfo[bossIndex].mediumCrystalDropPercent;
                         if (GameManager.dataSave.listBossSaveData[bossIndex].mediumCrystalDropCount < GameManager.bossInfo.bossInfo[bossIndex].mediumMax)
                         {
-                            var ramdom = Random.Range(0, 100) < rateDropRateBonus ? true : false;
-                            if (ramdom)
+                            var dropped = Random.Range(0, 100) < dropPercent ? true : false;
+                            if (dropped)
                             {
                                 GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal, 1);
                                 GameManager.dataSave.crystal += new SafeInt(1);
@@ -193,11 +193,11 @@ public class PopupWin : MonoBehaviour
 
                     case 3:
                         GameManager.dataSave.listBossSaveData[bossIndex].star = 3;
-                        rateDropRateBonus = GameManager.bossInfo.bossInfo[bossIndex].hardCrystalDropPercent;
+                        dropPercent = GameManager.bossInfo.bossInfo[bossIndex].hardCrystalDropPercent;
                         if (GameManager.dataSave.listBossSaveData[bossIndex].hardCrystalDropCount < GameManager.bossInfo.bossInfo[bossIndex].hardMax)
                         {
-                            var ramdom = Random.Range(0, 100) < rateDropRateBonus ? true : false;
-                            if (ramdom)
+                            var dropped = Random.Range(0, 100) < dropPercent ? true : false;
+                            if (dropped)
                             {
                                 GameManager.CreateRewardEffect(1, new Vector3(0, 0, 0), GameDefine.instance.sprCrystal, 1);
                                 GameManager.dataSave.crystal += new SafeInt(1);
@@ -234,10 +234,10 @@ public class PopupWin : MonoBehaviour
         GameManager.dataSave.coin += totalGold; // Cong vao coin chinh
         if (SUGame.Get<SUAdmob>().isUnityAdsReady)
         {
-            var r = Random.Range(0, 100);
+            var roll = Random.Range(0, 100);
 
             // When an ad is ready, one of the two ad offers is chosen with even odds.
-            if (r < 50)
+            if (roll < 50)
             {
                 bBonus.SetActive(true);
             }
