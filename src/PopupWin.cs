@@ -393,7 +393,7 @@ public class PopupWin : MonoBehaviour
                             SUGame.Get<SUAdmob>().ShowIads();
                         }
 
-                        GameObject go = PopupManager.instance.ShowPopup(PopupName.POPUP_LEVEL, 0.7f);
+                        PopupManager.instance.ShowPopup(PopupName.POPUP_LEVEL, 0.7f);
                     }
                 }
 
