@@ -44,14 +44,14 @@ public class TopBarControl : MonoBehaviour
         }
 
         SoundManager.instance.PlaySound(AudioClipType.CLICK);
-        PopupStruct ps = PopupManager.instance.GetShowingPopup();
-        GameWindow gw = WindowManager.GetOpeningWindow();
+        PopupStruct showingPopup = PopupManager.instance.GetShowingPopup();
+        GameWindow openingWindow = WindowManager.GetOpeningWindow();
 
-        if (ps != null)
+        if (showingPopup != null)
         {           
-            PopupManager.instance.HidePopup(ps.popup);
+            PopupManager.instance.HidePopup(showingPopup.popup);
 
-            switch (ps.popup)
+            switch (showingPopup.popup)
             {
                 case PopupName.POPUP_WIN:
                     WindowManager.OpenWindow(GameWindow.GW_MENU);
@@ -61,7 +61,7 @@ public class TopBarControl : MonoBehaviour
                     break;
 
                 case PopupName.POPUP_LEVEL:
-                    if (gw == GameWindow.GW_MENU)
+                    if (openingWindow == GameWindow.GW_MENU)
                     {
                         WindowManager.OpenWindow(GameWindow.GW_MENU);
                     }
@@ -73,7 +73,7 @@ public class TopBarControl : MonoBehaviour
         }
         else
         {
-            if (gw == GameWindow.GW_SELECT_LEVEL)
+            if (openingWindow == GameWindow.GW_SELECT_LEVEL)
             {
                 WindowManager.OpenWindow(GameWindow.GW_MENU);
             }
