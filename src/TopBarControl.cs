@@ -83,7 +83,6 @@ public class TopBarControl : MonoBehaviour
 
 	public void ShowShop(int shopTabId = 0)
     {
-		PopupShopControl popupShop =  PopupManager.instance.ShowPopup(PopupName.POPUP_SHOP, 1f, 0f).GetComponent<PopupShopControl>();
-		popupShop.tab = (ShopTab)shopTabId;
+		PopupManager.instance.ShowPopup(PopupName.POPUP_SHOP, 1f, 0f).GetComponent<PopupShopControl>().tab = (ShopTab)shopTabId;
     }
 }
