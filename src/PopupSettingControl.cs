@@ -38,11 +38,10 @@ public class PopupSettingControl : MonoBehaviour
         {
             var tex = Resources.Load<Texture2D>("NationalsFlag/" + lang.ToString());
             Sprite spr = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            GameObject go = gridView.AddContent();
-            ChooseLanguageItem cli = go.GetComponent<ChooseLanguageItem>();
-            cli.flagIcon.sprite = spr;
-            cli.tName.text = lang.ToString();
-            cli.language = lang;
+            ChooseLanguageItem item = gridView.AddContent().GetComponent<ChooseLanguageItem>();
+            item.flagIcon.sprite = spr;
+            item.tName.text = lang.ToString();
+            item.language = lang;
             if(lang == GameManager.currentLanguage)
             {
                 iLanguage.sprite = spr;
