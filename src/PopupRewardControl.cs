@@ -34,8 +34,8 @@ public class PopupRewardControl : MonoBehaviour
         {
             listRewardIcon[itemCount].sprite = spr;
             listRewardIcon[itemCount].SetNativeSize();
-            float rate = listRewardIcon[itemCount].rectTransform.sizeDelta.x / listRewardIcon[itemCount].rectTransform.sizeDelta.y;
-            listRewardIcon[itemCount].rectTransform.sizeDelta = new Vector2(72, 72 / rate);
+            float ratio = listRewardIcon[itemCount].rectTransform.sizeDelta.x / listRewardIcon[itemCount].rectTransform.sizeDelta.y;
+            listRewardIcon[itemCount].rectTransform.sizeDelta = new Vector2(72, 72 / ratio);
             listRewardText[itemCount].text = value > 0 ? value.ToString() : string.Empty;
             listRewardIcon[itemCount].gameObject.SetActive(true);
             rewardItemsGroup.anchoredPosition = new Vector2(-55 * itemCount, rewardItemsGroup.anchoredPosition.y);
