@@ -277,9 +277,9 @@ public class PopupUpgradeShip : MonoBehaviour
         if (levelLimit-9 < GameDefine.instance.listShipInfo[currentShipId].bulletLevelPrice.Count)
         {
             int coin = GameDefine.instance.listShipInfo[currentShipId].bulletLevelPrice[levelLimit-9];
-			int conditions =conditionLimit [currentShipId * 3 + (levelLimit - 9)];
+			int condition =conditionLimit [currentShipId * 3 + (levelLimit - 9)];
 
-            if ((GameManager.dataSave.levelMax.GetValue() >= conditions) && (GameManager.dataSave.coin.GetValue() >= coin) && (levelLimit < 12))
+            if ((GameManager.dataSave.levelMax.GetValue() >= condition) && (GameManager.dataSave.coin.GetValue() >= coin) && (levelLimit < 12))
             {
 				DailyQuestControl.IncreaseQuestValue(global::IDDailyQuest.OTHER_UPGRADE_SPACESHIP_1_TIME, 1);
 				AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_upgrade).completedValue++;
@@ -302,9 +302,9 @@ public class PopupUpgradeShip : MonoBehaviour
         if (GameDefine.instance.listShipInfo[currentShipId].powerLevelPrice.Count > power - 10)
         {
             int price = GameDefine.instance.listShipInfo[currentShipId].powerLevelPrice[power - 10];	
-			int conditions =conditionPower[currentShipId * 7 + (power - 10)];
+			int condition =conditionPower[currentShipId * 7 + (power - 10)];
 
-			if ((GameManager.dataSave.levelMax.GetValue() >= conditions) && (GameManager.dataSave.coin.GetValue() >= price) && (power < 17))
+			if ((GameManager.dataSave.levelMax.GetValue() >= condition) && (GameManager.dataSave.coin.GetValue() >= price) && (power < 17))
             {
 				DailyQuestControl.IncreaseQuestValue(global::IDDailyQuest.OTHER_UPGRADE_SPACESHIP_1_TIME, 1);
 				AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_upgrade).completedValue++;
