@@ -281,7 +281,7 @@ public class PopupUpgradeShip : MonoBehaviour
 
             if ((GameManager.dataSave.levelMax.GetValue() >= condition) && (GameManager.dataSave.coin.GetValue() >= coin) && (levelLimit < 12))
             {
-				DailyQuestControl.IncreaseQuestValue(global::IDDailyQuest.OTHER_UPGRADE_SPACESHIP_1_TIME, 1);
+				DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_UPGRADE_SPACESHIP_1_TIME, 1);
 				AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_upgrade).completedValue++;
                 GameManager.dataSave.coin = new SafeInt(GameManager.dataSave.coin.GetValue()- coin);
                 levelLimit++;
@@ -306,7 +306,7 @@ public class PopupUpgradeShip : MonoBehaviour
 
 			if ((GameManager.dataSave.levelMax.GetValue() >= condition) && (GameManager.dataSave.coin.GetValue() >= price) && (power < 17))
             {
-				DailyQuestControl.IncreaseQuestValue(global::IDDailyQuest.OTHER_UPGRADE_SPACESHIP_1_TIME, 1);
+				DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_UPGRADE_SPACESHIP_1_TIME, 1);
 				AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_upgrade).completedValue++;
                 power++;
                 GameManager.dataSave.coin = new SafeInt(GameManager.dataSave.coin.GetValue() - price);
