@@ -31,7 +31,7 @@ public class ButtonBonus : MonoBehaviour
     public void OnClick()
     {
         SoundManager.instance.PlaySound(AudioClipType.CLICK);
-        SUGame.Get<SUAdmob>().ShowUnityAds(RewardVideoType.Bonus);
+        SUGame.Get<SUAdmob>().ShowRewardedVideo(RewardVideoType.Bonus);
     }
 
     public void Reward()

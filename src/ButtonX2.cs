@@ -23,7 +23,7 @@ public class ButtonX2 : MonoBehaviour
     public void OnClick()
     {
         SoundManager.instance.PlaySound(AudioClipType.CLICK);
-        SUGame.Get<SUAdmob>().ShowUnityAds(RewardVideoType.X2Gold);
+        SUGame.Get<SUAdmob>().ShowRewardedVideo(RewardVideoType.X2Gold);
     }
 
     /// <summary>

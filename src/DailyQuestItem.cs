@@ -264,9 +264,9 @@ public class DailyQuestItem : MonoBehaviour {
                     PopupManager.instance.ShowPopup(PopupName.POPUP_OTHER);
                     break;
                 case IDDailyQuest.SOCIAL_WATCH_VIDEO:
-                    if (SUGame.Get<SUAdmob>().isUnityAdsReady) {
+                    if (SUGame.Get<SUAdmob>().isRewardedVideoReady) {
                         SUGame.Get<SUAnalytics>().FreeBooster("Daily_Quest");
-                        SUGame.Get<SUAdmob>().ShowUnityAds(RewardVideoType.Noone);
+                        SUGame.Get<SUAdmob>().ShowRewardedVideo(RewardVideoType.Noone);
                         // Progress is set to full as soon as the ad is started, so the refresh
                         // below already shows claim.
                         dailyQuestModule.value = dailyQuestModule.valueNeed;

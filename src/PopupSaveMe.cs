@@ -16,9 +16,9 @@ public class PopupSaveMe : MonoBehaviour
     public void WatchVideo()
     {
         SoundManager.instance.PlaySound(AudioClipType.CLICK);
-        if (SUGame.Get<SUAdmob>().isUnityAdsReady)
+        if (SUGame.Get<SUAdmob>().isRewardedVideoReady)
         {
-            SUGame.Get<SUAdmob>().ShowUnityAds(RewardVideoType.AddOneLife);
+            SUGame.Get<SUAdmob>().ShowRewardedVideo(RewardVideoType.AddOneLife);
         }
         else
         {

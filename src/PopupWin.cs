@@ -232,7 +232,7 @@ public class PopupWin : MonoBehaviour
         // Coins are credited at once, before the count-up animation, and saved below even if the
         // player leaves early.
         GameManager.dataSave.coin += totalGold; // Cong vao coin chinh
-        if (SUGame.Get<SUAdmob>().isUnityAdsReady)
+        if (SUGame.Get<SUAdmob>().isRewardedVideoReady)
         {
             var roll = Random.Range(0, 100);
 

@@ -127,9 +127,9 @@ public class SUAdmob : BaseSUUnit
 
 
     /// <summary>
-    /// Despite its name, this shows the AdMob rewarded video, not a Unity Ads one.
+    /// Shows the AdMob rewarded video; one not loaded yet is loaded and shown if it comes in time.
     /// </summary>
-    public void ShowUnityAds(RewardVideoType rewardType)
+    public void ShowRewardedVideo(RewardVideoType rewardType)
     {
         if (rewardBasedVideo.IsLoaded())
         {
@@ -169,7 +169,7 @@ public class SUAdmob : BaseSUUnit
     /// <summary>
     /// Reports whether the AdMob rewarded video is loaded; it is false before Init sets it.
     /// </summary>
-    public bool isUnityAdsReady
+    public bool isRewardedVideoReady
     {
         get
         {

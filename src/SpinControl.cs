@@ -197,7 +197,7 @@ public class SpinControl : MonoBehaviour
 		{
 			MenuControl.instance.InitUINotify();
 		}
-		if (SUGame.Get<SUAdmob>().isUnityAdsReady)
+		if (SUGame.Get<SUAdmob>().isRewardedVideoReady)
 		{
 			this.bVideo.image.sprite = this.sprVideo;
 		}
@@ -262,10 +262,10 @@ public class SpinControl : MonoBehaviour
 
 	public void WatchVideoGetMoreSpin()
 	{
-		if (SUGame.Get<SUAdmob>().isUnityAdsReady)
+		if (SUGame.Get<SUAdmob>().isRewardedVideoReady)
 		{
 			SUGame.Get<SUAnalytics>().FreeBooster("Free_Spin");
-			SUGame.Get<SUAdmob>().ShowUnityAds(RewardVideoType.AddOneSpin);
+			SUGame.Get<SUAdmob>().ShowRewardedVideo(RewardVideoType.AddOneSpin);
 		}
 		else
 		{
