@@ -32,12 +32,12 @@ public class BossBullet : MonoBehaviour
 		speed = _speed + 2 * GameManager.difficultLevelCampaign - 2f;
 		this.bossId = bossId;
 		if (!haveTarget)
-			mRigidbody2D.velocity = (Vector2)(mTransform.up * -1 * speed * 0.5f);
+			mRigidbody2D.velocity = mTransform.up * -1 * speed * 0.5f;
 		else
 		{
 			// Aims once at the player's position at the moment of firing, then turns the sprite so
 			// its local up points backwards along the velocity.
-			mRigidbody2D.velocity = (Vector2)(Player.Instance.transform.position - mTransform.position).normalized * (speed * 0.5f);
+			mRigidbody2D.velocity = (Player.Instance.transform.position - mTransform.position).normalized * (speed * 0.5f);
             //add rotate
             Vector2 direction = mRigidbody2D.velocity;
             float angle1 = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 90;
@@ -70,7 +70,7 @@ public class BossBullet : MonoBehaviour
 		while (t < timeMax)
 		{
 			t += Time.deltaTime;
-			Vector2 dir = (Vector2)(Player.Instance.transform.position - mTransform.position).normalized;
+			Vector2 dir = (Player.Instance.transform.position - mTransform.position).normalized;
 			mRigidbody2D.velocity = dir * 3f;
 
 			yield return null;
@@ -81,7 +81,7 @@ public class BossBullet : MonoBehaviour
 
 	public void SetHoming()
 	{
-		mRigidbody2D.velocity = (Vector2)(mTransform.up * speed*0.5f);
+		mRigidbody2D.velocity = mTransform.up * speed*0.5f;
 	}
 
 	IEnumerator RotateMove(float _speed, float rotInc = 1f, bool isBounce = false)
@@ -109,7 +109,7 @@ public class BossBullet : MonoBehaviour
 				mRigidbody2D.angularVelocity += rotInc;
 
 			
-			mRigidbody2D.velocity = (Vector2)(mTransform.up * effectMul * _speed * 0.5f);
+			mRigidbody2D.velocity = mTransform.up * effectMul * _speed * 0.5f;
 			yield return null;
 		}
 
@@ -136,7 +136,7 @@ public class BossBullet : MonoBehaviour
 			pos.y -= speed * Time.deltaTime/2f;
 			mTransform.position = pos;
 			yield return null;
-			Vector2 dir = (Vector2)(gameObject.transform.position - beforePos);
+			Vector2 dir = gameObject.transform.position - beforePos;
 			float distance = Vector3.Distance(gameObject.transform.position, beforePos);
 			// The sprite only re-aims after moving more than 0.2 units, which avoids noisy angles
 			// from tiny steps.

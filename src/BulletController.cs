@@ -121,7 +121,7 @@ public class BulletController : MonoBehaviour
             trail.enabled = false;
             // Straight shots fly at half the given speed; only aimed shots set by MoveDir2 use the
             // full speed.
-            mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+            mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
         }
     }
 
@@ -157,12 +157,12 @@ public class BulletController : MonoBehaviour
         if (type == 30)
         {
             mRigidbody2D.gravityScale = -5;
-            mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.3f);
+            mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.3f;
         }
         else if (type == NIGHT_MARE)
         {
             mRigidbody2D.gravityScale = -0.05f;
-            mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.3f);
+            mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.3f;
         }
         else
         {
@@ -176,12 +176,12 @@ public class BulletController : MonoBehaviour
             else if (showTrail == false)
             {
                 trail.enabled = false;
-                mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+                mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
             }
             else // show trail
             {
                 trail.enabled = true;
-                mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+                mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
             }
         }
     }
@@ -210,12 +210,12 @@ public class BulletController : MonoBehaviour
         if (type == 30)
         {
             mRigidbody2D.gravityScale = -5;
-            mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.3f);
+            mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.3f;
         }
         else if (type == NIGHT_MARE)
         {
             mRigidbody2D.gravityScale = -0.05f;
-            mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.3f);
+            mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.3f;
         }
         else
         {
@@ -228,12 +228,12 @@ public class BulletController : MonoBehaviour
             else if (showTrail == false)
             {
                 trail.enabled = false;
-                mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+                mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
             }
             else // show trail
             {
                 trail.enabled = true;
-                mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+                mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
             }
         }
     }
@@ -263,7 +263,7 @@ public class BulletController : MonoBehaviour
         else
         {
             trail.enabled = false;
-            mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+            mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
         }
     }
 
@@ -286,7 +286,7 @@ public class BulletController : MonoBehaviour
             mTransform.eulerAngles = new Vector3(0, 0, 0);
         }
 
-        mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed);
+        mRigidbody2D.velocity = mTransform.up.normalized * speed;
 
         yield return null;
     }
@@ -311,7 +311,7 @@ public class BulletController : MonoBehaviour
             if (_dir == null || _dir.position.y >= 6.5f || _dir.position.x < -10f || _dir.position.x > 10f ||
                 _dir.position.y <= -6.5f)
             {
-                mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * this.speed * 1.5f);
+                mRigidbody2D.velocity = mTransform.up.normalized * this.speed * 1.5f;
                 yield break;
             }
 
@@ -397,7 +397,7 @@ public class BulletController : MonoBehaviour
     {
         if (isMove) return;
         isMove = true;
-        mRigidbody2D.velocity = (Vector2) (mTransform.up.normalized * speed * 0.5f);
+        mRigidbody2D.velocity = mTransform.up.normalized * speed * 0.5f;
     }
 
     /// <summary>
