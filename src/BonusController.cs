@@ -111,8 +111,7 @@ public class BonusController : MonoBehaviour
 					// RandomBonusManager works with 1-based ship ids, so the current type is
 					// shifted up and the result shifted back down. A result of -1 from it becomes
 					// -2 here.
-					newType = (int)randomShipManager.GetRandomShip(typeBullet + 1) - 1;
-					return newType;
+					return (int)randomShipManager.GetRandomShip(typeBullet + 1) - 1;
 				}
 				else{
 					newType = -1;
@@ -123,8 +122,7 @@ public class BonusController : MonoBehaviour
 				if (IsDropBonusTimePass(duration) == true)
 				{
 					var randomShipManager = new RandomBonusManager(unlockedShips);
-					newType = (int)randomShipManager.GetRandomShip(typeBullet + 1) - 1;
-					return newType;
+					return (int)randomShipManager.GetRandomShip(typeBullet + 1) - 1;
 				}
 				else
 				{

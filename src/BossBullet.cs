@@ -128,7 +128,6 @@ public class BossBullet : MonoBehaviour
 		while (gameObject.activeInHierarchy)
 		{
 			t += Time.deltaTime * 10;
-			float xx = xxxx + Mathf.Sin(t);
 			Vector3 pos = mTransform.position;
 			// The x position swings one unit either side of the spawn x. Since t advances 10 per
 			// second, one swing takes about 0.63 s.
@@ -153,9 +152,8 @@ public class BossBullet : MonoBehaviour
 	{
 		if (fromTrans == null || toTrans == null)
 			return 0f;
-		var Cangle = Mathf.Atan2(toTrans.position.x - fromTrans.position.x, toTrans.position.y - fromTrans.position.y) * Mathf.Rad2Deg ;
-		var Zangle = -Get360Angle(Cangle);
-		return Zangle;
+		var angle = Mathf.Atan2(toTrans.position.x - fromTrans.position.x, toTrans.position.y - fromTrans.position.y) * Mathf.Rad2Deg ;
+		return -Get360Angle(angle);
 	}
 
 	public float Get360Angle(float angle)

@@ -181,10 +181,9 @@ public class BossController : MonoBehaviour
 		{
 			dropBonusDuration = 5;
 			List<int> unlockedList = BonusController.GetUnlockedShips();
-			int typeBullCurrentOfPlayer = PlayerController.Instance.typeBull;
 			// Removes the player's current ship from the choices. The first three ships always count
 			// as unlocked, so at least two remain.
-			unlockedList[typeBullCurrentOfPlayer] = 0;
+			unlockedList[PlayerController.Instance.typeBull] = 0;
 			List<int> listAvailableShipIndex = new List<int>();
 			for (int i = 0; i < unlockedList.Count; i++)
 			{

@@ -276,8 +276,7 @@ public class BulletController : MonoBehaviour
         if (dir != null && dir.gameObject.activeSelf)
         {
             var fromZAngle = GetZangleFromTwoPosition(mTransform, dir);
-            Vector3 eulerAngles = mTransform.eulerAngles;
-            float zAngle = eulerAngles.z;
+            float zAngle = mTransform.eulerAngles.z;
             float toZAngle = Mathf.MoveTowardsAngle(zAngle, fromZAngle, dirMaxDelta);
             mTransform.eulerAngles = new Vector3(0, 0, toZAngle);
         }
@@ -340,10 +339,8 @@ public class BulletController : MonoBehaviour
 
         // Atan2 takes (dx, dy) here, so the angle is measured from +y, clockwise positive; the
         // sign flip turns it into Unity's counter-clockwise z.
-        var angle = -Get360Angle(Mathf.Atan2(toTrans.position.x - fromTrans.position.x,
+        return -Get360Angle(Mathf.Atan2(toTrans.position.x - fromTrans.position.x,
             toTrans.position.y - fromTrans.position.y) * Mathf.Rad2Deg);
-
-        return angle;
     }
 
     ///<summary>X度の角度の値がある場合、0〜360度の間として出力します</summary>
