@@ -320,7 +320,7 @@ public class Enemy : MonoBehaviour
                     if (poss < 50)
                         bonus.SuperPower();
                     else
-                        bonus.SetType(9);
+                        bonus.SetType(BonusController.BULLET_ITEM_INDEX);
                 }
             }
             else
@@ -346,7 +346,7 @@ public class Enemy : MonoBehaviour
         {
             if (!GameplayControl.instance.checkDrop && GameplayControl.instance.waveCount == 2)
             {
-                Drop(7);
+                Drop(BonusController.SHIP_8_INDEX);
                 GameplayControl.instance.checkDrop = true;
                 return true;
             }
@@ -357,42 +357,42 @@ public class Enemy : MonoBehaviour
             {
                 if (GameManager.currentLevel == 8)
                 {
-                    Drop(3);
+                    Drop(BonusController.SHIP_4_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
 
                 if (GameManager.currentLevel == 12)
                 {
-                    Drop(4);
+                    Drop(BonusController.SHIP_5_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
 
                 if (GameManager.currentLevel == 16)
                 {
-                    Drop(5);
+                    Drop(BonusController.SHIP_6_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
 
                 if (GameManager.currentLevel == 20)
                 {
-                    Drop(6);
+                    Drop(BonusController.SHIP_7_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
 
                 if (GameManager.currentLevel == 24)
                 {
-                    Drop(7);
+                    Drop(BonusController.SHIP_8_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
 
                 if (GameManager.currentLevel == 30)
                 {
-                    Drop(8);
+                    Drop(BonusController.SHIP_9_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
@@ -404,7 +404,7 @@ public class Enemy : MonoBehaviour
             {
                 if (GameManager.currentLevel == 31)
                 {
-                    Drop(4);
+                    Drop(BonusController.SHIP_5_INDEX);
                     GameplayControl.instance.checkDrop = true;
                     return true;
                 }
@@ -440,7 +440,7 @@ public class Enemy : MonoBehaviour
             DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_USE_3_BOOSTERS, 1);
 
             AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_use_booster).completedValue++;
-            Drop(9);
+            Drop(BonusController.BULLET_ITEM_INDEX);
             GameManager.isUsingPower = false;
         }
         else if (GameManager.isUsingSuperPower)
@@ -448,7 +448,7 @@ public class Enemy : MonoBehaviour
             DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_USE_3_BOOSTERS, 1);
 
             AchievementControl.GetAchievementSaveInfo(LanguageKey.msg_use_booster).completedValue++;
-            Drop(10);
+            Drop(BonusController.SUPER_ITEM_INDEX);
             GameManager.isUsingSuperPower = false;
         }
         else if (dropBonus)

@@ -189,7 +189,7 @@ public class Stone : MonoBehaviour
             {
                 if (GameplayControl.instance.waveCount == 2)
                 {
-                    Drop(7);
+                    Drop(BonusController.SHIP_8_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -203,7 +203,7 @@ public class Stone : MonoBehaviour
             {
                 if (GameManager.currentLevel == 8)
                 {
-                    Drop(3);
+                    Drop(BonusController.SHIP_4_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -211,7 +211,7 @@ public class Stone : MonoBehaviour
                 }
                 else if (GameManager.currentLevel == 12)
                 {
-                    Drop(4);
+                    Drop(BonusController.SHIP_5_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -219,7 +219,7 @@ public class Stone : MonoBehaviour
                 }
                 else if (GameManager.currentLevel == 16)
                 {
-                    Drop(5);
+                    Drop(BonusController.SHIP_6_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -227,7 +227,7 @@ public class Stone : MonoBehaviour
                 }
                 else if (GameManager.currentLevel == 20)
                 {
-                    Drop(6);
+                    Drop(BonusController.SHIP_7_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -235,7 +235,7 @@ public class Stone : MonoBehaviour
                 }
                 else if (GameManager.currentLevel == 24)
                 {
-                    Drop(7);
+                    Drop(BonusController.SHIP_8_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -243,7 +243,7 @@ public class Stone : MonoBehaviour
                 }
                 else if (GameManager.currentLevel == 30)
                 {
-                    Drop(8);
+                    Drop(BonusController.SHIP_9_INDEX);
 
                     GameplayControl.instance.checkDrop = true;
 
@@ -257,7 +257,7 @@ public class Stone : MonoBehaviour
             {
                 if (GameManager.currentLevel == 31)
                 {
-                    Drop(4);
+                    Drop(BonusController.SHIP_5_INDEX);
                     GameplayControl.instance.checkDrop = true;
 
                     return true;
@@ -302,7 +302,7 @@ public class Stone : MonoBehaviour
                     }
                     else
                     {
-                        bonus.SetType(9);
+                        bonus.SetType(BonusController.BULLET_ITEM_INDEX);
                     }
                 }
                 else
@@ -331,13 +331,13 @@ public class Stone : MonoBehaviour
             // drop.
             if (GameManager.isUsingPower)
             {
-                Drop(9);
+                Drop(BonusController.BULLET_ITEM_INDEX);
                 DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_USE_3_BOOSTERS, 1);
                 GameManager.isUsingPower = false;
             }
             else if (GameManager.isUsingSuperPower)
             {
-                Drop(10);
+                Drop(BonusController.SUPER_ITEM_INDEX);
                 DailyQuestControl.IncreaseQuestValue(IDDailyQuest.OTHER_USE_3_BOOSTERS, 1);
                 GameManager.isUsingSuperPower = false;
             }
