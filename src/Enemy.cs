@@ -146,7 +146,7 @@ public class Enemy : MonoBehaviour
     }
 
     public Spine.Unity.SkeletonAnimation ani;
-    private Spine.Unity.SkeletonRenderer component;
+    private Spine.Unity.SkeletonRenderer skeletonRenderer;
 
     public void ChangeDataAsset(SkeletonDataAsset skeleton)
     {
@@ -158,14 +158,14 @@ public class Enemy : MonoBehaviour
         ani.skeletonDataAsset = skeleton;
         // Clears the cached atlas and skeleton data before reinitializing, so the new asset is
         // loaded fresh.
-        if (component.skeletonDataAsset != null)
+        if (skeletonRenderer.skeletonDataAsset != null)
         {
-            for (int i = 0; i < component.skeletonDataAsset.atlasAssets.Length; i++)
-                component.skeletonDataAsset.atlasAssets[i].Clear();
-            component.skeletonDataAsset.Clear();
+            for (int i = 0; i < skeletonRenderer.skeletonDataAsset.atlasAssets.Length; i++)
+                skeletonRenderer.skeletonDataAsset.atlasAssets[i].Clear();
+            skeletonRenderer.skeletonDataAsset.Clear();
         }
 
-        component.Initialize(true);
+        skeletonRenderer.Initialize(true);
     }
 
     private void Awake()
@@ -173,7 +173,7 @@ public class Enemy : MonoBehaviour
         eflyAni = GetComponent<EnemyFlyAnimation>();
         eFly = GetComponent<EnemyFly>();
         ani = GetComponent<Spine.Unity.SkeletonAnimation>();
-        component = GetComponent<Spine.Unity.SkeletonRenderer>();
+        skeletonRenderer = GetComponent<Spine.Unity.SkeletonRenderer>();
         if (ani != null)
         {
             ani.timeScale = UnityEngine.Random.Range(0.4f, 0.6f);
@@ -236,8 +236,8 @@ public class Enemy : MonoBehaviour
     }
 
     private BulletController _bullet;
-    private Vector3 hitPos2;
-    Vector3 hitPos = new Vector3(0, -0.3f, 0);
+    private Vector3 hitEffectPos;
+    Vector3 hitEffectOffset = new Vector3(0, -0.3f, 0);
 
     private void DoCollideWithBullet(Collider2D c)
     {
@@ -247,25 +247,25 @@ public class Enemy : MonoBehaviour
         }
 
         _bullet = c.gameObject.GetComponent<BulletController>();
-        hitPos2 = transform.position + hitPos;
+        hitEffectPos = transform.position + hitEffectOffset;
         // The effect appears 0.3 below the enemy, at the bullet's x.
-        hitPos2.x = _bullet.RefTransform.position.x;
+        hitEffectPos.x = _bullet.RefTransform.position.x;
         if (_bullet.isRocket)
         {
-            RocketHitEnemy e = PoolManager.Spawn<RocketHitEnemy>("RocketHitEnemy", transform.position,
+            RocketHitEnemy rocketHit = PoolManager.Spawn<RocketHitEnemy>("RocketHitEnemy", transform.position,
                 Quaternion.Euler(0, 0, 0), null);
-            if (e != null)
+            if (rocketHit != null)
             {
-                e.Invoke("Clear", 1);
+                rocketHit.Invoke("Clear", 1);
             }
         }
         else
         {
-            HitEnemyEffect he = PoolManager.Spawn<HitEnemyEffect>("HitEnemyEffect", hitPos2, Quaternion.Euler(0, 0, 0),
+            HitEnemyEffect hitEffect = PoolManager.Spawn<HitEnemyEffect>("HitEnemyEffect", hitEffectPos, Quaternion.Euler(0, 0, 0),
                 null);
-            if (he != null)
+            if (hitEffect != null)
             {
-                he.Invoke(nameof(HitEnemyEffect.Clear), 0.1f);
+                hitEffect.Invoke(nameof(HitEnemyEffect.Clear), 0.1f);
             }
         }
 
@@ -283,10 +283,10 @@ public class Enemy : MonoBehaviour
 
     void Drop(int type)
     {
-        BonusController p_bonus =
+        BonusController bonus =
             PoolManager.Spawn<BonusController>("BonusController", transform.position, Quaternion.Euler(0, 0, 0), null);
-        p_bonus.type = type;
-        p_bonus.SetType(type);
+        bonus.type = type;
+        bonus.SetType(type);
     }
 
     private void DropBonus()
