@@ -275,9 +275,9 @@ public class BulletController : MonoBehaviour
     {
         if (dir != null && dir.gameObject.activeSelf)
         {
-            var fromZAngle = GetZangleFromTwoPosition(mTransform, dir);
+            var targetZAngle = GetZangleFromTwoPosition(mTransform, dir);
             float zAngle = mTransform.eulerAngles.z;
-            float toZAngle = Mathf.MoveTowardsAngle(zAngle, fromZAngle, dirMaxDelta);
+            float toZAngle = Mathf.MoveTowardsAngle(zAngle, targetZAngle, dirMaxDelta);
             mTransform.eulerAngles = new Vector3(0, 0, toZAngle);
         }
         else
@@ -295,30 +295,30 @@ public class BulletController : MonoBehaviour
     /// Homing rocket: it moves along a curved lerp to the target over about half a second (t grows
     /// by 2 per second), and the sideways bulge peaks at t = 0.5, up to 1 unit in size.
     /// </summary>
-    private IEnumerator MoveDir(Transform _dir, float speed)
+    private IEnumerator MoveDir(Transform target, float speed)
     {
         float t = 0;
         Vector3 startPos = transform.position;
         // endPos is unused; each frame lerps toward the target's live position.
-        Vector3 endPos = _dir.position;
+        Vector3 endPos = target.position;
         float range = Random.Range(-1.0f, 1.0f);
         while (t < 1)
         {
             t += Time.deltaTime * 2;
             // If the target is gone or leaves the play area, the rocket breaks off and flies
             // straight at 1.5 times its speed.
-            if (_dir == null || _dir.position.y >= 6.5f || _dir.position.x < -10f || _dir.position.x > 10f ||
-                _dir.position.y <= -6.5f)
+            if (target == null || target.position.y >= 6.5f || target.position.x < -10f || target.position.x > 10f ||
+                target.position.y <= -6.5f)
             {
                 mRigidbody2D.velocity = mTransform.up.normalized * this.speed * 1.5f;
                 yield break;
             }
 
-            Vector3 pos = Vector3.Lerp(startPos, _dir.position, t);
+            Vector3 pos = Vector3.Lerp(startPos, target.position, t);
             pos.x += range * Mathf.Sin(Mathf.Clamp01(t) * Mathf.PI);
             pos.y -= range * Mathf.Sin(Mathf.Clamp01(t) * Mathf.PI);
             transform.position = new Vector3(pos.x, pos.y, 0.0f);
-            Vector2 dir = _dir.position - transform.position;
+            Vector2 dir = target.position - transform.position;
             float rot = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
             // Atan2 gives an angle from +x, while the sprite points along +y, hence the minus 90.
             transform.rotation = Quaternion.Euler(0, 0, rot - 90);
