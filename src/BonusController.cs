@@ -195,8 +195,7 @@ public class BonusController : MonoBehaviour
 		unlockedShips.Add (1);
 		unlockedShips.Add (1);
 		unlockedShips.Add (1);
-		int numberOfShips = 8;
-		for (int i = 3; i <= numberOfShips; i++)
+		for (int i = SHIP_4_INDEX; i <= SHIP_9_INDEX; i++)
 		{
 			var info = GameManager.GetShipSaveInfo(i, 0);
 			if (info.isUnlocked.GetValue() == 1)
@@ -421,7 +420,7 @@ public class RandomBonusManager
 	
 	private int RandomShip()
 	{
-		int i = -1;
+		int shipId = -1;
 		// Draws in [1, total - 1). A ship whose cumulative range matches a boundary value may be
 		// chosen over its neighbour. When no ship matches, the result is -1.
 		float value = Random.Range(1, mTotalPercent - 1);
@@ -429,10 +428,10 @@ public class RandomBonusManager
 		{
 			if (value >= GetTotalPercentFromStartToIndex(j - 1) && value <= GetTotalPercentFromStartToIndex(j))
 			{
-				i = mOwnedShipList[j - 1].id;
+				shipId = mOwnedShipList[j - 1].id;
 			}	
 		}
-		return i;
+		return shipId;
 	}
 
 	#endregion
