@@ -350,10 +350,10 @@ public class Stone : MonoBehaviour
         // Counter falls on every removal, including off-screen and shield hits.
         GameplayControl.instance.stoneInRoundCount--;
         rig.velocity = Vector2.zero;
-        bool whaveCompleted = PoolManager.Clear<Stone>(this);
+        bool waveCompleted = PoolManager.Clear<Stone>(this);
 
         // Next wave starts only if the pool reports a wave finish and no stones remain.
-        if (whaveCompleted && GameplayControl.instance.stoneInRoundCount <= 0)
+        if (waveCompleted && GameplayControl.instance.stoneInRoundCount <= 0)
         {
             GameplayControl.instance.NextWave();
         }
