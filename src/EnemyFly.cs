@@ -95,7 +95,7 @@ public class EnemyFly : MonoBehaviour
     /// </summary>
     void pMoveLoop()
     {
-        float _duration = 2;
+        float duration = 2;
 
         float x1 = mTransform.position.x - 0.5f;
         float x2 = mTransform.position.x + 0.5f;
@@ -103,14 +103,12 @@ public class EnemyFly : MonoBehaviour
         {
             x1 = mTransform.position.x - 2.5f;
             x2 = mTransform.position.x + 2.5f;
-            _duration = UnityEngine.Random.Range(5f, 7f);
+            duration = UnityEngine.Random.Range(5f, 7f);
         }
                  
-        Vector3 v1 = new Vector3(x1, mTransform.position.y, 0);
-        Vector3 v2 = new Vector3(x2, mTransform.position.y, 0);
-        mTransform.DOMoveX(x1, _duration / 2).SetUpdate(false).OnComplete(() =>
+        mTransform.DOMoveX(x1, duration / 2).SetUpdate(false).OnComplete(() =>
         {
-            mTransform.DOMoveX(x2, _duration).SetUpdate(false).SetLoops(9999, LoopType.Yoyo).SetEase(Ease.Linear);
+            mTransform.DOMoveX(x2, duration).SetUpdate(false).SetLoops(9999, LoopType.Yoyo).SetEase(Ease.Linear);
         });
 
        
@@ -176,20 +174,20 @@ public class EnemyFly : MonoBehaviour
         {
             if (newType)
             {
-                Vector3 v = player.transform.position;
-                v.y = v.y + 3;
+                Vector3 targetPos = player.transform.position;
+                targetPos.y = targetPos.y + 3;
 
-                if (v.y > 6.4f)
+                if (targetPos.y > 6.4f)
                 {
-                    v.y = 6.2f;
+                    targetPos.y = 6.2f;
                 }
 
-                v.x = v.x + UnityEngine.Random.Range(-0.8f, 0.8f);
+                targetPos.x = targetPos.x + UnityEngine.Random.Range(-0.8f, 0.8f);
 
                 // In newType mode the enemy hovers 3 units above the player, capped at y 6.2 and
                 // shifted randomly by up to 0.8 on x. Each leg calls MoveToChar again, so the
                 // chase never stops. The integer Random.Range(-1, 1) adds either -1 or 0.
-                mTransform.DOMove(v, durationMoveToChar + UnityEngine.Random.Range(-1, 1)).SetEase(Ease.InOutQuad).SetUpdate(false).OnComplete(MoveToChar);
+                mTransform.DOMove(targetPos, durationMoveToChar + UnityEngine.Random.Range(-1, 1)).SetEase(Ease.InOutQuad).SetUpdate(false).OnComplete(MoveToChar);
             }
             else
             {
