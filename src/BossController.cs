@@ -211,11 +211,11 @@ public class BossController : MonoBehaviour
 
 	void Drop(int type)
 	{
-		BonusController energy = PoolManager.Spawn<BonusController>("BonusController", transform.position, Quaternion.Euler (0f, 0f, 0f), null);
+		BonusController bonus = PoolManager.Spawn<BonusController>("BonusController", transform.position, Quaternion.Euler (0f, 0f, 0f), null);
 		// type is also set directly because SetType may remap it. For the values used here it does
 		// not.
-		energy.type = type;
-		energy.SetType(type);
+		bonus.type = type;
+		bonus.SetType(type);
 	}
 
 	void OnTriggerEnter2D(Collider2D col)
