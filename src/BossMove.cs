@@ -12,8 +12,8 @@ public class BossMove : MonoBehaviour {
     public bool NewBossMove;
     public List<Transform> listtranform = new List<Transform>();
     List<Vector3> listvector = new List<Vector3>();
-    private float after_x;
-    private float after_y;
+    private float lapStartX;
+    private float lapStartY;
 
     public int CountPoint;
     public int BeforePoint;
@@ -78,8 +78,8 @@ public class BossMove : MonoBehaviour {
 			// The miniboss traces a 1-unit square from the position where it stands at this
 			// moment, taking 1.5 s per side. move2_4 calls back here, so each lap begins from the
 			// place the last one ended.
-			after_x = mTransform.position.x;
-			after_y = mTransform.position.y;
+			lapStartX = mTransform.position.x;
+			lapStartY = mTransform.position.y;
 
 			move2_1 ();
 		}
@@ -105,22 +105,22 @@ public class BossMove : MonoBehaviour {
 
 	void move2_1()
 	{
-		mTransform.DOMoveX(after_x+1,1.5f).SetEase(Ease.Linear).SetUpdate(false). OnComplete(move2_2);
+		mTransform.DOMoveX(lapStartX+1,1.5f).SetEase(Ease.Linear).SetUpdate(false). OnComplete(move2_2);
 	}
 
 	void move2_2()
 	{
-		mTransform.DOMoveY (after_y + 1, 1.5f).SetEase(Ease.Linear).SetUpdate(false).OnComplete(move2_3);
+		mTransform.DOMoveY (lapStartY + 1, 1.5f).SetEase(Ease.Linear).SetUpdate(false).OnComplete(move2_3);
 	
 	}
 
 	void move2_3()
 	{
-		mTransform.DOMoveX(after_x,1.5f).SetEase(Ease.Linear).SetUpdate(false).OnComplete(move2_4);
+		mTransform.DOMoveX(lapStartX,1.5f).SetEase(Ease.Linear).SetUpdate(false).OnComplete(move2_4);
     }
 
 	void move2_4(){
 
-		mTransform.DOMoveY (after_y,1.5f).SetEase(Ease.Linear).SetUpdate(false).OnComplete(Move);
+		mTransform.DOMoveY (lapStartY,1.5f).SetEase(Ease.Linear).SetUpdate(false).OnComplete(Move);
     }
 }
