@@ -40,8 +40,8 @@ public class BossBullet : MonoBehaviour
 			mRigidbody2D.velocity = (Player.Instance.transform.position - mTransform.position).normalized * (speed * 0.5f);
             //add rotate
             Vector2 direction = mRigidbody2D.velocity;
-            float angle1 = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 90;
-            transform.rotation = Quaternion.AngleAxis(angle1, Vector3.forward);
+            float rotAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 90;
+            transform.rotation = Quaternion.AngleAxis(rotAngle, Vector3.forward);
 		}
 
 		if (rotateMove)
@@ -121,7 +121,7 @@ public class BossBullet : MonoBehaviour
 	IEnumerator SinMovement()
 	{
         Debug.Log("SinMovement");
-		float xxxx = gameObject.transform.position.x;
+		float startX = gameObject.transform.position.x;
 		Vector3 startPos = gameObject.transform.position;
 		Vector3 beforePos = gameObject.transform.position;
 		float t = 0;
@@ -131,7 +131,7 @@ public class BossBullet : MonoBehaviour
 			Vector3 pos = mTransform.position;
 			// The x position swings one unit either side of the spawn x. Since t advances 10 per
 			// second, one swing takes about 0.63 s.
-			pos.x = xxxx + Mathf.Sin(t);
+			pos.x = startX + Mathf.Sin(t);
 			pos.y -= speed * Time.deltaTime/2f;
 			mTransform.position = pos;
 			yield return null;
