@@ -59,14 +59,14 @@ public class EnemyBullet : MonoBehaviour
 
         if (c.CompareTag("Player"))
         {
-            PlayerController pPlayer = GameplayControl.instance.playerController;
+            PlayerController player = GameplayControl.instance.playerController;
             // Bullet type 8 makes the player immune; the shot is then pooled, just as it is
             // outside RUNNING.
-            if (pPlayer != null && pPlayer.typeBull != 8)
+            if (player != null && player.typeBull != 8)
             {
                 if (GameManager.gameState == GameState.RUNNING)
                 {
-                    pPlayer.Death();
+                    player.Death();
                     // On a kill the shot is not pooled and stays active.
                     return;
                 }
