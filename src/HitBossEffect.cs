@@ -7,19 +7,19 @@ public class HitBossEffect : MonoBehaviour
 {
     private Transform mTransform;
     private Vector3 posTemp;
-    private ParticleSystem[] partiS;
+    private ParticleSystem[] particleSystems;
 
     private void Awake()
     {
-        partiS = GetComponentsInChildren<ParticleSystem>();
+        particleSystems = GetComponentsInChildren<ParticleSystem>();
         mTransform = transform;
     }
 
     private void SetColor(Color col)
     {
-        for (int i = 0; i < partiS.Length; i++)
+        for (int i = 0; i < particleSystems.Length; i++)
         {
-            var main = partiS[i].main;
+            var main = particleSystems[i].main;
             main.startColor = new ParticleSystem.MinMaxGradient(col);
         }
     }
