@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StarMoveEffect : MonoBehaviour
 {
-    Vector3 speed = new Vector3(0, 0, 0);
+    Vector3 step = new Vector3(0, 0, 0);
     public float speedY;
     Transform mTransform;
     float yScale = 1;
@@ -28,8 +28,8 @@ public class StarMoveEffect : MonoBehaviour
     void Update()
     {
         // Stretched stars also fall faster, so shorter stars drift more slowly for a depth look.
-        speed.Set(0, -speedY * Time.deltaTime * yScale, 0);
-        mTransform.position += speed;
+        step.Set(0, -speedY * Time.deltaTime * yScale, 0);
+        mTransform.position += step;
 
         // Below y = -6 the star is off screen and goes back to the pool.
         if (mTransform.position.y < -6)
