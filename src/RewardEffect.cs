@@ -91,7 +91,7 @@ public class RewardEffect : MonoBehaviour
         }
 
         // 날라가는 방향 설정(랜덤)
-        float Height = UnityEngine.Random.Range(1.0f, 4f);
+        float height = UnityEngine.Random.Range(1.0f, 4f);
 
         // Step is fixed once from this frame's delta, so the flight lasts a frame count, not a
         // time: at 60 fps, 30 to 60 frames.
@@ -106,11 +106,11 @@ public class RewardEffect : MonoBehaviour
             {
                 // Clamp01 because t overshoots 1; sin is zero at both ends, so the arc leaves and
                 // lands on the straight line. Coins bow right, others left.
-                pos.x += Height * Mathf.Sin(Mathf.Clamp01(t) * Mathf.PI);
+                pos.x += height * Mathf.Sin(Mathf.Clamp01(t) * Mathf.PI);
             }
             else
             {
-                pos.x -= Height * Mathf.Sin(Mathf.Clamp01(t) * Mathf.PI);
+                pos.x -= height * Mathf.Sin(Mathf.Clamp01(t) * Mathf.PI);
             }
             mTransform.position = pos;
             mTransform.localScale = Vector3.Lerp(endScale, startScale, t);
