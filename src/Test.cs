@@ -28,9 +28,9 @@ public class Test : MonoBehaviour
     void CreateEnemy()
     {
         GameManager.EnemyDataDict[level][wave].Sort((x, y) => x.delayTimeStart.CompareTo(y.delayTimeStart));
-        int indexLoopEnemy = GameManager.EnemyDataDict[level][wave].Count;
+        int enemyCount = GameManager.EnemyDataDict[level][wave].Count;
 
-        for (int i = 0; i < indexLoopEnemy; i++)
+        for (int i = 0; i < enemyCount; i++)
         {
             EnemyObject enemyObj = GameManager.EnemyDataDict[level][wave][i];
             StartCoroutine(SpawEnemy(enemyObj, enemyObj.delayTimeStart, 1));
