@@ -22,7 +22,7 @@ public class BossMenuControl : MonoBehaviour
 
     public SkeletonAnimation ani;
     public SkeletonGraphic aniUi;
-    private SkeletonRenderer component;
+    private SkeletonRenderer skeletonRenderer;
 
     public Button bNext, bBack, bClaim;
     public Button bEasy, bMedium, bHard;

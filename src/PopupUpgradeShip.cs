@@ -13,7 +13,7 @@ public class PopupUpgradeShip : MonoBehaviour
     public Text tUpgrade2;
 
 	public SkeletonGraphic shipAnimation;
-    private SkeletonRenderer component;
+    private SkeletonRenderer skeletonRenderer;
 
     public List<Button> listShipSmallButton;
     public Image shipIcon;
